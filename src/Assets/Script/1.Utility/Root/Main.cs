@@ -1,0 +1,4 @@
+using UnityEngine;
+public class Main : MonoBehaviour {
+    private void Awake() { gameObject.AddScript<Initializer>(); }
+}
