@@ -292,15 +292,15 @@ public class Flower : Regist, IPointerClickHandler
         int cacheCoin;
         if (ManaVisit.InVisit)
         {
-            int CoinMin = Mathf.CeilToInt(Auxiliary.FmlParse(ManaVisit.AwardMinFml, new string[] { "l", ManaCenter.Level.ToString() }));
-            int CoinMax = Mathf.CeilToInt(Auxiliary.FmlParse(ManaVisit.AwardMaxFml, new string[] { "l", ManaCenter.Level.ToString() }));
+            int CoinMin = Mathf.CeilToInt((float)Auxiliary.FmlParse(ManaVisit.AwardMinFml, new string[] { "l", ManaCenter.Level.ToString() }));
+            int CoinMax = Mathf.CeilToInt((float)Auxiliary.FmlParse(ManaVisit.AwardMaxFml, new string[] { "l", ManaCenter.Level.ToString() }));
             cacheCoin = Mathf.CeilToInt(Mathf.Lerp(CoinMin, CoinMax, UnityEngine.Random.Range(0f, 1f)));
 
             ManaCenter.Coin += cacheCoin;
         }
         else
         {
-            cacheCoin = Mathf.CeilToInt(Auxiliary.FmlParse(CoinFml, new string[] { "l", Mathf.Clamp(ManaCenter.Level, 1, float.PositiveInfinity).ToString() }));
+            cacheCoin = Mathf.CeilToInt((float)Auxiliary.FmlParse(CoinFml, new string[] { "l", Mathf.Clamp(ManaCenter.Level, 1, float.PositiveInfinity).ToString() }));
 
             ManaCenter.Coin += cacheCoin;
             ManaCenter.FlowerCoin++;

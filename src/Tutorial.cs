@@ -1,7 +1,5 @@
 using System.Xml.Serialization;
-using Debuger;
 using LitJson;
-using Serialization;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -241,7 +241,7 @@ using UnityEngine.UI;
     /// <summary>
     /// 物体设置显隐
     /// </summary>
-    public static Transform SetActive(string goName, bool active)
+    public static Transform SetActive(string goName, bool active = true)
     {
       Transform go = Get(goName);
       go.SetActive(active);
@@ -341,7 +341,7 @@ using UnityEngine.UI;
     /// <summary>
     /// 生成物体
     /// </summary>
-    public static Transform Get(string goName, Folder folder, bool compile, Transform par, bool worldSpace,
+    public static Transform Get(string goName, Folder folder, bool compile, Transform par, bool worldSpace = false,
                                 ObjType objType = ObjType.Null, System.Type type = null)
     {
       Transform newTra = Get(objType);
@@ -505,7 +505,7 @@ using UnityEngine.UI;
     /// <summary>
     /// 加载飘字
     /// </summary>
-    public static HudText GetHudText(string str, Color color, int size, Transform posTra, Transform parTra, bool scene,
+    public static HudText GetHudText(string str, Color color, int size, Transform posTra, Transform parTra, bool scene = true,
                                      float speed = 7.5f, float time = 0.5f, float stay = 0.5f)
     {
       Vector3 pos;

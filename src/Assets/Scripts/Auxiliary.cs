@@ -7,6 +7,7 @@ using System.Security.Cryptography;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Xml;
 using System.Security.Cryptography.Xml;
+using Transform = UnityEngine.Transform;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using System.Collections;
@@ -112,7 +113,7 @@ public class Auxiliary : Regist {
 
         EncryptedData data = new EncryptedData();
         data.Type = EncryptedXml.XmlEncElementUrl;
-        data.EncryptionMethod = new EncryptionMethod(EncryptedXml.XmlEncDESCBCUrl);
+        data.EncryptionMethod = new EncryptionMethod(EncryptedXml.XmlEncDESUrl);
         data.CipherData.CipherValue = bytes;
 
         EncryptedXml.ReplaceElement(element, data, false);
@@ -436,7 +437,7 @@ public class Auxiliary : Regist {
         throw new Exception();
     }
 
-    static public int IntParse(string str, int defaultValue) {
+    static public int IntParse(string str, int defaultValue = 0) {
         if (string.IsNullOrEmpty(str)) {
             return defaultValue;
         }
@@ -444,7 +445,7 @@ public class Auxiliary : Regist {
         return int.Parse(str);
     }
 
-    static public long LongParse(string str, long defaultValue) {
+    static public long LongParse(string str, long defaultValue = 0) {
         if (string.IsNullOrEmpty(str)) {
             return defaultValue;
         }
@@ -460,7 +461,7 @@ public class Auxiliary : Regist {
         return Convert.ToBoolean(int.Parse(str));
     }
 
-    static public float FloatParse(string str, float defaultValue) {
+    static public float FloatParse(string str, float defaultValue = 0) {
         if (string.IsNullOrEmpty(str)) {
             return defaultValue;
         }

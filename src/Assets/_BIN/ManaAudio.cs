@@ -5,7 +5,6 @@ using System.Collections;
 using UnityEngine.Events;
 using System.Collections.Generic;
 using Debug = UnityEngine.Debug;
-using Mana;
 using Random = UnityEngine.Random;
 
 #region ManaAudio class

@@ -48,7 +48,7 @@ public class ManaInfo : Regist
         }
     }
 
-    public static void Show(string str, float time)
+    public static void Show(string str, float time = 10)
     {
         CanvasGroup.TweenForCG();
         if (TextList.Count == 5)

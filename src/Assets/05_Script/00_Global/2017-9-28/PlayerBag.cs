@@ -1,4 +1,3 @@
-using PlayerData;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -56,7 +55,7 @@ public class Player : Regist, IPointerClickHandler
         UAC.anim.Play(animName);
     }
 
-    public void SetAllCollider(bool enable)
+    public void SetAllCollider(bool enable = true)
     {
         BoxCollider2D[] boxCollider2D = GetComponentsInChildren<BoxCollider2D>();
         for (int i = 0; i < boxCollider2D.Length; i++)

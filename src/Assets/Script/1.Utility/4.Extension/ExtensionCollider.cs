@@ -5,7 +5,7 @@ public static class ExtensionCollider {
     /// 设置碰撞组件
     /// </summary>
     /// <param name="comp"></param>
-    public static void SetCollider(this Component comp, bool active) {
+    public static void SetCollider(this Component comp, bool active = true) {
         // 获取碰撞
         var col = comp.GetComponent<BoxCollider2D>();
         if (col) col.enabled = active;

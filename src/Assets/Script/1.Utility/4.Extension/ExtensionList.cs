@@ -2,7 +2,7 @@ using System.Collections.Generic; using System.Linq;
 
 using UnityEngine;
 public static class ExtensionList {
-    public static T Last<T>(this List<T> list, int index, bool remove = false) {
+    public static T Last<T>(this List<T> list, int index = 0, bool remove = false) {
         var temp = list[list.Count - 1 - index];
         if (remove) list.RemoveAt(list.Count - 1 - index);
         return temp;

@@ -10,7 +10,7 @@ public static class ExtensionResize {
     /// <param name="ratio">比例改变模式</param>
     /// <param name="x"></param>
     /// <param name="y"></param>
-    public static void Resize(this Image image, bool ratio, float x = -1e9f, float y = -1e9f) {
+    public static void Resize(this Image image, bool ratio = true, float x = -1e9f, float y = -1e9f) {
         // 基本映射
         SizeMap(ratio, image.sprite.rect.size, ref x, ref y);
         // Resize
@@ -98,7 +98,7 @@ public static class ExtensionResize {
     /// <param name="text"></param>
     /// <param name="preferredWidth"></param>
     /// <param name="preferredHeight"></param>
-    public static void Resize(this Text text, bool preferredWidth, bool preferredHeight) {
+    public static void Resize(this Text text, bool preferredWidth = true, bool preferredHeight = false) {
         Vector2 size = new Vector2();
         // 初始化
         if (preferredWidth)

@@ -49,4 +49,19 @@ public static class ExtensionString {
         if (startIndex == endIndex) return str[startIndex].ToString();
         return str.Substring(startIndex, endIndex - startIndex + 1);
     }
+
+    /// <summary>
+    /// 字符串转 int (空则默认值)
+    /// </summary>
+    public static int IntParse(this string str, int defaultValue = 0) { return Auxiliary.IntParse(str, defaultValue); }
+
+    /// <summary>
+    /// 字符串转 float (空则默认值)
+    /// </summary>
+    public static float FloatParse(this string str, float defaultValue = 0) { return Auxiliary.FloatParse(str, defaultValue); }
+
+    /// <summary>
+    /// 字符串转 bool (空则默认值)
+    /// </summary>
+    public static bool BoolParse(this string str, bool defaultValue = false) { return Auxiliary.BoolParse(str, defaultValue); }
 }

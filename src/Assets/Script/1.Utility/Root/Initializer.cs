@@ -25,6 +25,7 @@ public class Initializer : MonoBehaviour {
             Instantiate(DebugModeGo, transform);
         } else {
             gameObject.AddComponent<Bundle>();
+            gameObject.AddComponent<Logo>();
         }
         gameObject.AddComponent<ManaIAP>();
 

@@ -1,0 +1,21 @@
+// Stand-in for Unity Ads (UnityEngine.Advertisements), an ad service: once initialized an ad is ready,
+// and showing it plays it to its end at once (ShowResult.Finished).
+using System;
+
+namespace UnityEngine.Advertisements
+{
+    public enum ShowResult { Failed, Skipped, Finished }
+
+    public class ShowOptions
+    {
+        public Action<ShowResult> resultCallback;
+    }
+
+    public static class Advertisement
+    {
+        public static bool isInitialized { get; private set; }
+        public static void Initialize(string gameId, bool testMode) { isInitialized = true; }
+        public static bool IsReady() => isInitialized;
+        public static void Show(ShowOptions showOptions) { showOptions?.resultCallback?.Invoke(ShowResult.Finished); }
+    }
+}

@@ -1,0 +1,75 @@
+// Test helpers: a fresh game for each test, and the scene objects that a job reads.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public static class Game
+{
+    static readonly List<(FieldInfo field, object value)> initial = typeof(Regist).Assembly.GetTypes()
+        .Where(t => !t.IsGenericTypeDefinition)
+        .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+        .Where(f => !f.IsLiteral && !f.IsInitOnly && !f.Name.Contains("<"))
+        .Select(f => (f, f.GetValue(null))).ToList();
+
+    public static readonly List<string> Errors = new List<string>();
+
+    static Game()
+    {
+        Application.logMessageReceived += (condition, stack, type) =>
+        {
+            if (type == LogType.Exception || type == LogType.Error) Errors.Add(condition + "\n" + stack);
+        };
+    }
+
+    /// <summary>Empties the scene, puts every static of the game back to its first value, and gives the game a new save folder.</summary>
+    public static void Reset()
+    {
+        Engine.Reset();
+        foreach (var (field, value) in initial)
+        {
+            if (value is IDictionary dic) { dic.Clear(); field.SetValue(null, value); }
+            else if (value is IList list && !(value is Array)) { list.Clear(); field.SetValue(null, value); }
+            else field.SetValue(null, value);
+        }
+        Errors.Clear();
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "MyLovelyGardenTests", Guid.NewGuid().ToString("N"));
+    }
+
+    /// <summary>Makes scene objects (a name, then the components of that object) under one root and hands them to ManaReso.TraDic.</summary>
+    public static Transform Scene(params object[] spec)
+    {
+        var root = new GameObject("SceneRoot" + Guid.NewGuid().ToString("N")).transform;
+        GameObject current = null;
+        foreach (var item in spec)
+        {
+            if (item is string name) { current = new GameObject(name); current.transform.SetParent(root, false); }
+            else current.AddComponent((Type)item);
+        }
+        foreach (Transform child in root) Auxiliary.CompileDic(child, ManaReso.TraDic);
+        return root;
+    }
+
+    /// <summary>Adds a manager as Initializer does, and enables it as Initialize does at its end.</summary>
+    public static T Manager<T>() where T : Behaviour
+    {
+        T manager = new GameObject(typeof(T).Name).AddScript<T>();
+        manager.enabled = true;
+        return manager;
+    }
+
+    public static void Frames(int count) { for (int i = 0; i < count; i++) Engine.Frame(); }
+
+    public static void Click(string name) => Click(ManaReso.Get(name).gameObject);
+
+    public static void Click(GameObject go)
+    {
+        foreach (var handler in go.transform.GetComponents<IPointerClickHandler>())
+            handler.OnPointerClick(new PointerEventData(null) { rawPointerPress = go, pointerPress = go });
+    }
+}
