@@ -45,8 +45,8 @@ namespace UnityEngine
         public static bool isPlaying => true;
         public static bool isMobilePlatform => true;
         public static RuntimePlatform platform => RuntimePlatform.Android;
-        /// <summary>The game's data folder: StreamingAssets beside the program.</summary>
-        public static string streamingAssetsPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+        /// <summary>The game's data folder: Assets/StreamingAssets beside the program, as in the Unity project.</summary>
+        public static string streamingAssetsPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "Assets", "StreamingAssets");
         /// <summary>Where the game keeps its save and PlayerPrefs; a setting of the host.</summary>
         public static string persistentDataPath
         {
