@@ -55,6 +55,40 @@ public static class Game
         return root;
     }
 
+    /// <summary>Makes a prefab: the placeholder asset of that name from a bundle, with the children and components given as
+    /// in Scene (types before the first name go on the prefab's root), and hands it to ManaReso.ObjDic, where Load finds it.</summary>
+    public static GameObject Prefab(string name, params object[] spec)
+    {
+        var prefab = AssetBundle.LoadFromFile(Path.GetTempPath()).LoadAsset<GameObject>(name);
+        GameObject current = prefab;
+        foreach (var item in spec)
+        {
+            if (item is string child) { current = new GameObject(child); current.transform.SetParent(prefab.transform, false); }
+            else current.AddComponent((Type)item);
+        }
+        ManaReso.ObjDic[name] = prefab;
+        return prefab;
+    }
+
+    /// <summary>Loads the bundles as the game does (Bundle), which also makes the UI roots and reads the save.</summary>
+    public static void Bundles()
+    {
+        new GameObject("Bundle").AddComponent<Bundle>();
+        Until(() => Bundle.Complete);
+    }
+
+    /// <summary>Runs frames, in real time, until the condition holds (a server's answer, say).</summary>
+    public static void Until(Func<bool> condition, float seconds = 10)
+    {
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        while (!condition())
+        {
+            if (clock.Elapsed.TotalSeconds > seconds) throw new TimeoutException();
+            Engine.Frame();
+            System.Threading.Thread.Sleep(1);
+        }
+    }
+
     /// <summary>Adds a manager as Initializer does, and enables it as Initialize does at its end.</summary>
     public static T Manager<T>() where T : Behaviour
     {

@@ -37,10 +37,16 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
-        /// <summary>Runs frames for the given seconds of game time.</summary>
-        public static void Run(float seconds, float deltaTime = 0.02f)
+        /// <summary>Runs frames for the given seconds of game time; in real time, each frame waits for the clock, as on a phone.</summary>
+        public static void Run(float seconds, float deltaTime = 0.02f, bool realTime = false)
         {
-            for (float t = 0; t < seconds - 1e-4f && !Application.quitting; t += deltaTime) Frame(deltaTime);
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            for (float t = 0; t < seconds - 1e-4f && !Application.quitting; t += deltaTime)
+            {
+                Frame(deltaTime);
+                int wait = (int)((t + deltaTime) * 1000 - clock.ElapsedMilliseconds);
+                if (realTime && wait > 0) System.Threading.Thread.Sleep(wait);
+            }
         }
 
         /// <summary>Sends OnApplicationPause to every script, as a phone does when the game goes to the background and back.</summary>

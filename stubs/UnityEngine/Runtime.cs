@@ -23,7 +23,7 @@ namespace UnityEngine
     {
         static void Write(LogType type, string message, string stack = "")
         {
-            Console.WriteLine(type == LogType.Log ? message : type + ": " + message);
+            Console.WriteLine(type == LogType.Log || type == LogType.Exception ? message : type + ": " + message);
             Application.Raise(message, stack, type);
         }
         public static void Log(object message) { Write(LogType.Log, message?.ToString()); }

@@ -9,6 +9,11 @@ public class ManaServer : Regist
 {
     public static string ID = "Default";
 
+    /// <summary>
+    /// 服务器地址 (login save load rand 之前的部分)
+    /// </summary>
+    public static string Url = "https://server.example/index.php/home/user/";
+
     public static bool Connect_;
 
     public static int Counter;
@@ -86,7 +91,7 @@ public class ManaServer : Regist
 
         data.Add("u", SystemInfo.deviceUniqueIdentifier);
 
-        URLRequest.CreateURLRequest("https://server.example/index.php/home/user/login", data, LoginCallback + callback, URLRequest.Method.POST);
+        URLRequest.CreateURLRequest(Url + "login", data, LoginCallback + callback, URLRequest.Method.POST);
     }
 
     static void LoginCallback(JsonData jsonData)
@@ -132,7 +137,7 @@ public class ManaServer : Regist
 
         data.Add("l", ManaData.PlayerDoc.OuterXml);
 
-        URLRequest.CreateURLRequest("https://server.example/index.php/home/user/save", data, SaveCallback, URLRequest.Method.POST);
+        URLRequest.CreateURLRequest(Url + "save", data, SaveCallback, URLRequest.Method.POST);
     }
 
     static void SaveCallback(JsonData jsonData)
@@ -146,7 +151,7 @@ public class ManaServer : Regist
 
         data.Add("u", id);
 
-        URLRequest.CreateURLRequest("https://server.example/index.php/home/user/load", data, callback, URLRequest.Method.POST);
+        URLRequest.CreateURLRequest(Url + "load", data, callback, URLRequest.Method.POST);
     }
 
     public static void RandomLoad(URLRequest.URLRequestJsonCallBackDelegate callback)
@@ -155,7 +160,7 @@ public class ManaServer : Regist
 
         data.Add("i", "");
 
-        URLRequest.CreateURLRequest("https://server.example/index.php/home/user/rand", data, callback, URLRequest.Method.POST);
+        URLRequest.CreateURLRequest(Url + "rand", data, callback, URLRequest.Method.POST);
     }
 
     public static void Report()
