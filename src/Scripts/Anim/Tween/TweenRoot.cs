@@ -80,7 +80,6 @@ public abstract class TweenRoot : MoveRoot
     public virtual void ReForward()
     {
         Timer = 0;
-        InOrigin = true;
         if (InForward)
         {
             InForward = false;
@@ -91,12 +90,12 @@ public abstract class TweenRoot : MoveRoot
             InBackward = false;
             ManaAnim.MoveBacList.Remove(this);
         }
+        InOrigin = true;
         StartForward();
     }
     public virtual void ReBackward()
     {
         Timer = 0;
-        InDestination = true;
         if (InForward)
         {
             InForward = false;
@@ -107,6 +106,7 @@ public abstract class TweenRoot : MoveRoot
             InBackward = false;
             ManaAnim.MoveBacList.Remove(this);
         }
+        InDestination = true;
         StartBackward();
     }
 
