@@ -12,30 +12,35 @@ public class AnimTests
     static T New<T>() where T : Component => new GameObject(typeof(T).Name, typeof(T)).GetComponent<T>();
 
     /// <summary>Puts a 0.5 s tween (hidden at its origin, shown at its destination) at its origin as the game does, starts it
-    /// forward, turns it back mid-way, lets it reach its origin, then sends it forward to its destination.</summary>
+    /// forward, turns it back and forward again mid-way, lets it reach its destination, then sends it back to its origin.</summary>
     static void ForthAndBack(TweenRoot tween, Action forward, Action backward, Func<float> value, float origin, float destination)
     {
         int forth = 0, back = 0;
         tween.OnForwardFinish += () => forth++;
         tween.OnBackwardFinish += () => back++;
         GameObject go = tween.Component.gameObject;
+        float span = Math.Abs(destination - origin);
+        Func<float> way = () => Math.Abs(value() - origin);
         tween.InOrigin = true;
         Assert.False(go.activeSelf);
 
         forward(); Game.Frames(10);
-        float mid = value();
+        float mid = way();
         Assert.True(go.activeSelf);
-        Assert.InRange(Math.Abs(mid - origin), 0.2f * Math.Abs(destination - origin), 0.9f * Math.Abs(destination - origin));
+        Assert.InRange(mid, 0.2f * span, 0.9f * span);
         backward(); Game.Frames(1);
-        Assert.InRange(Math.Abs(value() - origin), 0.8f * Math.Abs(mid - origin), Math.Abs(mid - origin) - 1e-4f);
+        float turn = way();
+        Assert.InRange(turn, mid - 0.2f * span, mid - 1e-4f);
+        forward(); Game.Frames(1);
+        Assert.InRange(way(), turn + 1e-4f, turn + 0.2f * span);
         Game.Frames(30);
-        Assert.Equal(origin, value(), 3);
-        Assert.False(go.activeSelf);
-        Assert.Equal((0, 1), (forth, back));
-
-        forward(); Game.Frames(30);
         Assert.Equal(destination, value(), 3);
         Assert.True(go.activeSelf);
+        Assert.Equal((1, 0), (forth, back));
+
+        backward(); Game.Frames(30);
+        Assert.Equal(origin, value(), 3);
+        Assert.False(go.activeSelf);
         Assert.Equal((1, 1), (forth, back));
         Assert.Empty(Game.Errors);
     }
@@ -52,6 +57,8 @@ public class AnimTests
     {
         var cg = New<CanvasGroup>();
         ForthAndBack(cg.CreateTweenCG(0f, 1f, 0.5f, false, true, Curve.EaseOutQuad), () => cg.TweenForCG(), () => cg.TweenBacCG(), () => cg.alpha, 0, 1);
+        Assert.False(cg.interactable);
+        cg.TweenForCG(); Game.Frames(30);
         Assert.True(cg.interactable);
     }
 
