@@ -9,7 +9,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-public static class Game
+public static partial class Game
 {
     static readonly List<(FieldInfo field, object value)> initial = typeof(Regist).Assembly.GetTypes()
         .Where(t => !t.IsGenericTypeDefinition)
@@ -56,14 +56,19 @@ public static class Game
     }
 
     /// <summary>Makes a prefab: the placeholder asset of that name from a bundle, with the children and components given as
-    /// in Scene (types before the first name go on the prefab's root), and hands it to ManaReso.ObjDic, where Load finds it.</summary>
+    /// in Scene (types before the first name go on the prefab's root; "A/B" is B under A), and hands it to ManaReso.ObjDic, where Load finds it.</summary>
     public static GameObject Prefab(string name, params object[] spec)
     {
         var prefab = AssetBundle.LoadFromFile(Path.GetTempPath()).LoadAsset<GameObject>(name);
         GameObject current = prefab;
         foreach (var item in spec)
         {
-            if (item is string child) { current = new GameObject(child); current.transform.SetParent(prefab.transform, false); }
+            if (item is string child)
+            {
+                int slash = child.LastIndexOf('/');
+                current = new GameObject(child.Substring(slash + 1));
+                current.transform.SetParent(slash < 0 ? prefab.transform : prefab.transform.Find(child.Substring(0, slash)), false);
+            }
             else current.AddComponent((Type)item);
         }
         ManaReso.ObjDic[name] = prefab;

@@ -1,6 +1,7 @@
 // Stand-in for the DragonBones runtime (DragonBones), a skeletal-animation renderer: it builds an armature as a
-// GameObject of its name, hangs a child armature under its parent's object when set on a slot, and answers
-// Play with the "start" event of the animation. Nothing is drawn. (It declares no Transform.)
+// GameObject of its name with a child object for each slot that its data ({"armature":[{"name":..,"slot":[{"name":..}]}]})
+// lists, puts a child armature in its slot's place when set on a slot, and answers Play with the "start" event of
+// the animation. Nothing is drawn. (It declares no Transform.)
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -40,11 +41,17 @@ namespace DragonBones
             get => childArmature_;
             set
             {
-                if (childArmature_ != null && childArmature_.display != null) Object.Destroy(childArmature_.display.gameObject);
+                Transform parent = owner.display.transform;
+                int index = display != null ? display.GetSiblingIndex() : parent.childCount;
+                if (display != null) Object.Destroy(display.gameObject);
                 childArmature_ = value;
-                if (value != null) value.display.transform.SetParent(owner.display.transform, false);
+                display = value?.display.transform;
+                if (value == null) return;
+                display.SetParent(parent, false);
+                display.SetSiblingIndex(index);
             }
         }
+        internal Transform display;
     }
 
     public class Armature
@@ -86,12 +93,22 @@ namespace DragonBones
     {
         public static readonly UnityFactory factory = new UnityFactory();
         readonly List<string> dragonBonesData = new List<string>();
+        readonly Dictionary<string, List<string>> slots = new Dictionary<string, List<string>>();
         readonly Dictionary<string, string> textureAtlasData = new Dictionary<string, string>();
 
         public object LoadDragonBonesData(TextAsset dragonBonesJSON, string name = null)
         {
             if (dragonBonesJSON == null) return null;
             dragonBonesData.Add(dragonBonesJSON.name);
+            var data = System.Text.Json.JsonDocument.Parse(dragonBonesJSON.text).RootElement;
+            if (data.TryGetProperty("armature", out var armatures))
+                foreach (var armature in armatures.EnumerateArray())
+                {
+                    var names = new List<string>();
+                    if (armature.TryGetProperty("slot", out var slotList))
+                        foreach (var slot in slotList.EnumerateArray()) names.Add(slot.GetProperty("name").GetString());
+                    slots[armature.GetProperty("name").GetString()] = names;
+                }
             return dragonBonesJSON.name;
         }
 
@@ -108,6 +125,13 @@ namespace DragonBones
         {
             var component = new GameObject(armatureName).AddComponent<UnityArmatureComponent>();
             component.armature = new Armature { name = armatureName, display = component };
+            if (slots.TryGetValue(armatureName, out var slotNames))
+                foreach (var slotName in slotNames)
+                {
+                    var display = new GameObject(slotName).transform;
+                    display.SetParent(component.transform, false);
+                    component.armature.GetSlot(slotName).display = display;
+                }
             return component;
         }
     }

@@ -26,8 +26,10 @@ namespace UnityEngine
             {
                 fixedAccumulator -= Time.fixedDeltaTime;
                 Time.fixedTime += Time.fixedDeltaTime;
+                Time.deltaTime = Time.fixedDeltaTime; // as in Unity, deltaTime read in FixedUpdate is the fixed step
                 foreach (var b in Live()) { StartIfNeeded(b); if (Active(b)) Send(b, "FixedUpdate"); }
             }
+            Time.deltaTime = deltaTime;
             Time.time += deltaTime;
             foreach (var b in Live()) { StartIfNeeded(b); if (Active(b)) Send(b, "Update"); }
             foreach (var b in Live())
