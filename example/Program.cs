@@ -19,8 +19,10 @@ class Program
 
         Debug.Log("== after " + seconds + " s of game time");
         Debug.Log("managers registered: " + string.Join(", ", Initializer.RegistList.ConvertAll(r => r.GetType().Name)));
-        Debug.Log("login: connected " + ManaServer.Connect_ + ", id " + ManaServer.ID + ", server time " + ManaServer.Time);
+        Debug.Log("login: connected " + ManaServer.Connect_ + ", player id from the server " + (ManaServer.Connect_ ? ManaServer.JsonData["o"].ToString() : "none")
+            + " (ManaServer.ID " + ManaServer.ID + "), server time " + ManaServer.Time);
         Debug.Log("bundles loaded: " + Bundle.Complete + ", logo done: " + Logo.Complete + ", started: " + Initializer.Complete);
+        Debug.Log("configs in the Config bundle: " + string.Join(", ", Array.ConvertAll(Bundle.BundleDic[Folder.Config].LoadAllAssets(), a => a.name)));
         Debug.Log("assets loaded: " + string.Join(", ", ManaReso.ObjDic.Keys));
         Debug.Log("save read: " + (ManaData.PlayerDoc_ == null ? "no" : ManaData.PlayerDoc_.DocumentElement.ChildNodes.Count + " nodes, Version " + ManaData.GetPlayerString("Version")));
     }
