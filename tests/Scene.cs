@@ -12,87 +12,330 @@ public static partial class Game
 {
     // name, then the components of that object (every object also has a CanvasGroup)
     const string Objects = @"
-        A_HudParent; B_SignIn CanvasGroup; Ba_Confirm Image Button; Ba_ConfirmLab Text
-        Ba_IconLab Text; Ba_Lab Text; Ba_Notice CanvasGroup; Bb_Confirm Image Button
-        Bb_ConfirmLab Text; Bb_Get Image Button; Bb_GetLab Text; Bb_Grid
-        Bb_IconA; Bb_IconA0 Image; Bb_IconB Image; Bb_InfoLabA Text
-        Bb_InfoLabB Text; Bb_Rotate; Bb_SignIn CanvasGroup; Bb_Title Text
-        Bird0 SpriteRenderer; C_Achieve Image Button Outline; C_Coin; C_CoinLab Text
-        C_CostLab Text; C_Garden; C_GardenLab Text; C_Group CanvasGroup
-        C_Group0 CanvasGroup; C_Group1; C_Group2; C_IncomeLab Text
-        C_Main CanvasGroup; C_Manage Image Button Outline; C_ManageArrow0; C_MiniArrow0
-        C_MiniArrow1; C_MiniGame Image Button CanvasGroup; C_MiniGameLab Text; C_Pos
-        C_Return Image Button; C_ReturnArrow0; C_Setting Image Button; C_Visit Image Button
-        C_VisitArrow0; C_VisitLab Text; Cloud1; Cloud2
-        Cloud3; D_Begin Image Button; D_BeginArrow0; D_BeginArrow1
-        D_BeginLab Text; D_Fertilize1; D_Fertilize2 Image Button; D_FlowerArrow
-        D_FlowerArrow1; D_FlowerArrow2; D_FlowerArrow3; D_FlowerArrow4
-        D_FlowerArrow5; D_FlowerArrow6; D_FlowerBtn1 Image Button; D_FlowerBtn2 Image Button
-        D_FlowerBtn3 Image Button; D_FlowerBtn4 Image Button; D_FlowerBtn5 Image Button; D_FlowerBtn6 Image Button
-        D_FlowerIcon Image; D_FlowerIcon1 Image; D_FlowerIcon2 Image; D_FlowerIcon3 Image
-        D_FlowerIcon4 Image; D_FlowerIcon5 Image; D_FlowerIcon6 Image; D_FlowerTick
-        D_FlowerTick1; D_FlowerTick2; D_FlowerTick3; D_FlowerTick4
-        D_FlowerTick5; D_FlowerTick6; D_Grid; D_HudParent
-        D_Mask Image; D_MiniGame CanvasGroup; D_Operate1; D_Operate2
-        D_PrepareLab Text; D_PrepareLayout1; D_PrepareLayout2; D_Quit Image Button
-        D_Rip1; D_Rip2 Image Button; D_ScoreLab Text; D_Status1
-        D_Status2; D_StatusLab Text; D_Timer; D_TimerIcon Image
-        D_TimerLab Text; D_Water1; D_Water2 Image Button; D_WaterArrow0
-        D_WaterArrow1; Da_Arrow0; Da_Arrow1; Da_Cancel Image Button
-        Da_CancelLab Text; Da_CoinGroup ContentSizeFitter; Da_CoinLab Text; Da_Diamond
-        Da_DiamondGroup ContentSizeFitter; Da_DiamondLab Text; Da_Flower; Da_FlowerGroup
-        Da_FlowerIcon Image; Da_FlowerLab Text; Da_GetAward Image Button CanvasGroup; Da_GetAwardLab Text
-        Da_HGroup1; Da_Info CanvasGroup; Da_Lab Text; Da_Quit Image Button
-        Da_QuitLab Text; Da_ScoreLab Text; Da_ScoreTit Text; Da_Star1
-        Da_Star2; Da_Star3; Da_Tit Text; Da_VGroup VerticalLayoutGroup
-        E_CentralBtn Image Button; E_Group; E_ScrrLab Text; E_ShowBtn Image Button
-        E_ShowLab Text; Ea_Central; Ea_Close Image Button; Ea_Free Image Button
-        Ea_Reset Image Button; Ea_Send Image Button; Ea_Unlock Image Button; F_Arrow0
-        F_Close Image Button; F_CoinLab Text; F_CoinPersonBtn Image Button; F_CoinPersonLab Text Outline
-        F_DiamondLab Text; F_Elf Image Button; F_ElfIcon; F_ElfLab Text
-        F_Flower Image Button; F_FlowerLab Text; F_Garden Image Button; F_GardenIcon
-        F_GardenLab Text; F_Magic Image Button; F_MagicIcon; F_MagicLab Text
-        F_Manage Image; F_Manage0; F_PersonBtn Image Button; F_PersonLab Text Outline
-        F_PosTra; F_Skill1; F_SkillBk10 Image; F_SkillBk11 Image Button
-        F_SkillLab1 Text; F_Store Image Button; F_StoreIcon; F_StoreLab Text
-        Fa_Garden; Fa_Grid; Fb_Grid; Fb_Magic
-        Fb_Scrr ScrollRect; Fc_Grid; Fc_Scrr ScrollRect; Fc_Store
-        Fd_Elf; Fd_Grid; Fe_Arrow0; Fe_Arrow1
-        Fe_Btn Image Button; Fe_BtnLab Text; Fe_Close Image Button; Fe_Icon Image
-        Fe_Info CanvasGroup; Fe_Lab0 Text; Fe_Lab1 Text; Fe_Tit Text
-        Ff_SkillBar; Fg_Btn Image Button; Fg_BtnLab Text; Fg_Close Image Button
-        Fg_Lab Text; Fg_Reconnect CanvasGroup; Fg_Tit Text; G_Arrow0
-        G_Close Image Button; G_CollectLab1 Text; G_CollectLab2 Text; G_Flower CanvasGroup
-        G_PosTraL; G_PosTraR; G_Regular Image Button; G_RegularGrid
-        G_RegularLab Text; G_RegularScrr; G_Retrieve Image Button; G_RetrieveLab Text
-        G_Special Image Button; G_SpecialLab Text; G_SpecialScrr; G_Tit Text
-        Garden2; Garden3; Garden4; GardenMini
-        GardenPage; H_Close Image Button; H_FlowerCard CanvasGroup; H_Icon2 Image
-        H_Lab Text; H_Retrieve Image Button; H_RetrieveLab Text; I_BlackMask CanvasGroup
-        I_Lab; J_Info CanvasGroup; K_Bubble Image; K_Bubble0
-        K_Cancel Image Button; K_CancelLab Text; K_Confirm Image Button; K_ConfirmLab Text
-        K_Icon Image; K_Lab Text; K_Tit Text; L_AudioBtn Image Button
-        L_AudioLab Text; L_AudioTit Text; L_ChangeBtn Image Button; L_ChangeLab Text
-        L_Confirm Image Button; L_ConfirmLab Text; L_English Image Button; L_EnglishLab Text
-        L_LanguageTit Text; L_MusicBtn Image Button; L_MusicLab Text; L_ReportBtn Image Button
-        L_ReportLab Text; L_Setting CanvasGroup; L_ShareBtn Image Button; L_ShareLab Text
-        L_SimChi Image Button; L_SimChiLab Text; L_SupportTit Text; L_Tit Text
-        L_TraChi Image Button; L_TraChiLab Text; L_UserLab Text; L_UserTit Text
-        La_Cancel Image Button; La_CancelLab Text; La_Confirm Image Button; La_ConfirmLab Text
-        La_Info CanvasGroup; La_InputField InputField; La_Lab Text; La_Mask
-        La_Placeholder Text; La_Tit Text; Lb_Cancel Image Button; Lb_CancelLab Text
-        Lb_Confirm Image Button; Lb_ConfirmLab Text; Lb_Info CanvasGroup; Lb_InputLab Text
-        Lb_Placeholder Text; Lb_Tit Text; M_Achieve Image; M_Achieve0
-        M_Close Image Button; M_Grid; M_PosTra; M_Tit Text
-        MiniLeft; MiniPos; MiniRight1; MiniRight2
-        N_Arrow CanvasGroup; N_Confirm Image Button CanvasGroup; N_Mask Image; N_Tutorial CanvasGroup
-        O_Toast; PlayerBk1; PlayerBk2; PlayerBk3
-        PlayerPos1; PlayerPos2; PlayerPos3; PlayerPosTra
-        Pos21; Pos22; Pos31; Pos32
-        Pos41; Pos42; Rainbow SpriteRenderer; SlotMini1
-        SlotMini2; SlotMini3; SlotMini4; SlotMini5
-        SlotMini6; SlotMini7; SlotMini8; SlotMini9
-        Tree1 SpriteRenderer; Tree2 SpriteRenderer; TutorialCollider BoxCollider2D; TutorialMask SpriteRenderer";
+        A_HudParent
+        B_SignIn CanvasGroup
+        Ba_Confirm Image Button
+        Ba_ConfirmLab Text
+        Ba_IconLab Text
+        Ba_Lab Text
+        Ba_Notice CanvasGroup
+        Bb_Confirm Image Button
+        Bb_ConfirmLab Text
+        Bb_Get Image Button
+        Bb_GetLab Text
+        Bb_Grid
+        Bb_IconA
+        Bb_IconA0 Image
+        Bb_IconB Image
+        Bb_InfoLabA Text
+        Bb_InfoLabB Text
+        Bb_Rotate
+        Bb_SignIn CanvasGroup
+        Bb_Title Text
+        Bird0 SpriteRenderer
+        C_Achieve Image Button Outline
+        C_Coin
+        C_CoinLab Text
+        C_CostLab Text
+        C_Garden
+        C_GardenLab Text
+        C_Group CanvasGroup
+        C_Group0 CanvasGroup
+        C_Group1
+        C_Group2
+        C_IncomeLab Text
+        C_Main CanvasGroup
+        C_Manage Image Button Outline
+        C_ManageArrow0
+        C_MiniArrow0
+        C_MiniArrow1
+        C_MiniGame Image Button CanvasGroup
+        C_MiniGameLab Text
+        C_Pos
+        C_Return Image Button
+        C_ReturnArrow0
+        C_Setting Image Button
+        C_Visit Image Button
+        C_VisitArrow0
+        C_VisitLab Text
+        Cloud1
+        Cloud2
+        Cloud3
+        D_Begin Image Button
+        D_BeginArrow0
+        D_BeginArrow1
+        D_BeginLab Text
+        D_Fertilize1
+        D_Fertilize2 Image Button
+        D_FlowerArrow
+        D_FlowerArrow1
+        D_FlowerArrow2
+        D_FlowerArrow3
+        D_FlowerArrow4
+        D_FlowerArrow5
+        D_FlowerArrow6
+        D_FlowerBtn1 Image Button
+        D_FlowerBtn2 Image Button
+        D_FlowerBtn3 Image Button
+        D_FlowerBtn4 Image Button
+        D_FlowerBtn5 Image Button
+        D_FlowerBtn6 Image Button
+        D_FlowerIcon Image
+        D_FlowerIcon1 Image
+        D_FlowerIcon2 Image
+        D_FlowerIcon3 Image
+        D_FlowerIcon4 Image
+        D_FlowerIcon5 Image
+        D_FlowerIcon6 Image
+        D_FlowerTick
+        D_FlowerTick1
+        D_FlowerTick2
+        D_FlowerTick3
+        D_FlowerTick4
+        D_FlowerTick5
+        D_FlowerTick6
+        D_Grid
+        D_HudParent
+        D_Mask Image
+        D_MiniGame CanvasGroup
+        D_Operate1
+        D_Operate2
+        D_PrepareLab Text
+        D_PrepareLayout1
+        D_PrepareLayout2
+        D_Quit Image Button
+        D_Rip1
+        D_Rip2 Image Button
+        D_ScoreLab Text
+        D_Status1
+        D_Status2
+        D_StatusLab Text
+        D_Timer
+        D_TimerIcon Image
+        D_TimerLab Text
+        D_Water1
+        D_Water2 Image Button
+        D_WaterArrow0
+        D_WaterArrow1
+        Da_Arrow0
+        Da_Arrow1
+        Da_Cancel Image Button
+        Da_CancelLab Text
+        Da_CoinGroup ContentSizeFitter
+        Da_CoinLab Text
+        Da_Diamond
+        Da_DiamondGroup ContentSizeFitter
+        Da_DiamondLab Text
+        Da_Flower
+        Da_FlowerGroup
+        Da_FlowerIcon Image
+        Da_FlowerLab Text
+        Da_GetAward Image Button CanvasGroup
+        Da_GetAwardLab Text
+        Da_HGroup1
+        Da_Info CanvasGroup
+        Da_Lab Text
+        Da_Quit Image Button
+        Da_QuitLab Text
+        Da_ScoreLab Text
+        Da_ScoreTit Text
+        Da_Star1
+        Da_Star2
+        Da_Star3
+        Da_Tit Text
+        Da_VGroup VerticalLayoutGroup
+        E_CentralBtn Image Button
+        E_Group
+        E_ScrrLab Text
+        E_ShowBtn Image Button
+        E_ShowLab Text
+        Ea_Central
+        Ea_Close Image Button
+        Ea_Free Image Button
+        Ea_Reset Image Button
+        Ea_Send Image Button
+        Ea_Unlock Image Button
+        F_Arrow0
+        F_Close Image Button
+        F_CoinLab Text
+        F_CoinPersonBtn Image Button
+        F_CoinPersonLab Text Outline
+        F_DiamondLab Text
+        F_Elf Image Button
+        F_ElfIcon
+        F_ElfLab Text
+        F_Flower Image Button
+        F_FlowerLab Text
+        F_Garden Image Button
+        F_GardenIcon
+        F_GardenLab Text
+        F_Magic Image Button
+        F_MagicIcon
+        F_MagicLab Text
+        F_Manage Image
+        F_Manage0
+        F_PersonBtn Image Button
+        F_PersonLab Text Outline
+        F_PosTra
+        F_Skill1
+        F_SkillBk10 Image
+        F_SkillBk11 Image Button
+        F_SkillLab1 Text
+        F_Store Image Button
+        F_StoreIcon
+        F_StoreLab Text
+        Fa_Garden
+        Fa_Grid
+        Fb_Grid
+        Fb_Magic
+        Fb_Scrr ScrollRect
+        Fc_Grid
+        Fc_Scrr ScrollRect
+        Fc_Store
+        Fd_Elf
+        Fd_Grid
+        Fe_Arrow0
+        Fe_Arrow1
+        Fe_Btn Image Button
+        Fe_BtnLab Text
+        Fe_Close Image Button
+        Fe_Icon Image
+        Fe_Info CanvasGroup
+        Fe_Lab0 Text
+        Fe_Lab1 Text
+        Fe_Tit Text
+        Ff_SkillBar
+        Fg_Btn Image Button
+        Fg_BtnLab Text
+        Fg_Close Image Button
+        Fg_Lab Text
+        Fg_Reconnect CanvasGroup
+        Fg_Tit Text
+        G_Arrow0
+        G_Close Image Button
+        G_CollectLab1 Text
+        G_CollectLab2 Text
+        G_Flower CanvasGroup
+        G_PosTraL
+        G_PosTraR
+        G_Regular Image Button
+        G_RegularGrid
+        G_RegularLab Text
+        G_RegularScrr
+        G_Retrieve Image Button
+        G_RetrieveLab Text
+        G_Special Image Button
+        G_SpecialLab Text
+        G_SpecialScrr
+        G_Tit Text
+        Garden2
+        Garden3
+        Garden4
+        GardenMini
+        GardenPage
+        H_Close Image Button
+        H_FlowerCard CanvasGroup
+        H_Icon2 Image
+        H_Lab Text
+        H_Retrieve Image Button
+        H_RetrieveLab Text
+        I_BlackMask CanvasGroup
+        I_Lab
+        J_Info CanvasGroup
+        K_Bubble Image
+        K_Bubble0
+        K_Cancel Image Button
+        K_CancelLab Text
+        K_Confirm Image Button
+        K_ConfirmLab Text
+        K_Icon Image
+        K_Lab Text
+        K_Tit Text
+        L_AudioBtn Image Button
+        L_AudioLab Text
+        L_AudioTit Text
+        L_ChangeBtn Image Button
+        L_ChangeLab Text
+        L_Confirm Image Button
+        L_ConfirmLab Text
+        L_English Image Button
+        L_EnglishLab Text
+        L_LanguageTit Text
+        L_MusicBtn Image Button
+        L_MusicLab Text
+        L_ReportBtn Image Button
+        L_ReportLab Text
+        L_Setting CanvasGroup
+        L_ShareBtn Image Button
+        L_ShareLab Text
+        L_SimChi Image Button
+        L_SimChiLab Text
+        L_SupportTit Text
+        L_Tit Text
+        L_TraChi Image Button
+        L_TraChiLab Text
+        L_UserLab Text
+        L_UserTit Text
+        La_Cancel Image Button
+        La_CancelLab Text
+        La_Confirm Image Button
+        La_ConfirmLab Text
+        La_Info CanvasGroup
+        La_InputField InputField
+        La_Lab Text
+        La_Mask
+        La_Placeholder Text
+        La_Tit Text
+        Lb_Cancel Image Button
+        Lb_CancelLab Text
+        Lb_Confirm Image Button
+        Lb_ConfirmLab Text
+        Lb_Info CanvasGroup
+        Lb_InputLab Text
+        Lb_Placeholder Text
+        Lb_Tit Text
+        M_Achieve Image
+        M_Achieve0
+        M_Close Image Button
+        M_Grid
+        M_PosTra
+        M_Tit Text
+        MiniLeft
+        MiniPos
+        MiniRight1
+        MiniRight2
+        N_Arrow CanvasGroup
+        N_Confirm Image Button CanvasGroup
+        N_Mask Image
+        N_Tutorial CanvasGroup
+        O_Toast
+        PlayerBk1
+        PlayerBk2
+        PlayerBk3
+        PlayerPos1
+        PlayerPos2
+        PlayerPos3
+        PlayerPosTra
+        Pos21
+        Pos22
+        Pos31
+        Pos32
+        Pos41
+        Pos42
+        Rainbow SpriteRenderer
+        SlotMini1
+        SlotMini2
+        SlotMini3
+        SlotMini4
+        SlotMini5
+        SlotMini6
+        SlotMini7
+        SlotMini8
+        SlotMini9
+        Tree1 SpriteRenderer
+        Tree2 SpriteRenderer
+        TutorialCollider BoxCollider2D
+        TutorialMask SpriteRenderer";
 
     public static GameServer Server;
 
