@@ -27,9 +27,11 @@ public static partial class Game
         };
     }
 
-    /// <summary>Empties the scene, puts every static of the game back to its first value, and gives the game a new save folder.</summary>
-    public static void Reset()
+    /// <summary>Empties the scene, puts every static of the game back to its first value, and gives the game a new save
+    /// folder (or keeps the save folder, for a start after a quit).</summary>
+    public static void Reset(bool keepSave = false)
     {
+        string saveFolder = Application.persistentDataPath;
         Engine.Reset();
         foreach (var (field, value) in initial)
         {
@@ -38,7 +40,7 @@ public static partial class Game
             else field.SetValue(null, value);
         }
         Errors.Clear();
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "MyLovelyGardenTests", Guid.NewGuid().ToString("N"));
+        Application.persistentDataPath = keepSave ? saveFolder : Path.Combine(Path.GetTempPath(), "MyLovelyGardenTests", Guid.NewGuid().ToString("N"));
     }
 
     /// <summary>Makes scene objects (a name, then the components of that object) under one root and hands them to ManaReso.TraDic.</summary>
