@@ -14,6 +14,10 @@ public class ManaServer : Regist
     /// </summary>
     public static string Url = "https://server.example/index.php/home/user/";
 
+    public static string SmtpHost = "smtp.163.com";
+
+    public static int SmtpPort = 25;
+
     public static bool Connect_;
 
     public static int Counter;
@@ -191,7 +195,7 @@ public class ManaServer : Regist
             //设置邮件标题
             mm.Subject = ID + " MyLovelyGargen Issue";
             //实例化一个SmtpClient
-            SmtpClient sc = new SmtpClient("smtp.163.com");
+            SmtpClient sc = new SmtpClient(SmtpHost, SmtpPort);
             //设置服务器验证
             sc.Credentials = new MyCredentials("reporter@mail.example", "YOUR_SMTP_PASSWORD");
             //发送邮件
