@@ -62,15 +62,15 @@ namespace UnityEngine
     {
         public float orthographicSize = 5;
         public bool orthographic = true;
+        internal static readonly List<Camera> all = new List<Camera>();
+        public Camera() { all.Add(this); }
         /// <summary>The first enabled camera tagged MainCamera.</summary>
         public static Camera main
         {
             get
             {
-                foreach (var root in Engine.Roots)
-                    foreach (var cam in root.GetComponentsInChildren<Camera>())
-                        if (cam.enabled && cam.gameObject.tag == "MainCamera" && cam.gameObject.inScene) return cam;
-                return null;
+                all.RemoveAll(cam => cam.destroyed);
+                return all.Find(cam => cam.enabled && cam.gameObject != null && cam.gameObject.tag == "MainCamera" && cam.gameObject.inScene && cam.gameObject.activeInHierarchy);
             }
         }
         /// <summary>The stand-in's screen space is its world space.</summary>

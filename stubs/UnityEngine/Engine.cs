@@ -31,11 +31,13 @@ namespace UnityEngine
             }
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
-            foreach (var b in Live()) { StartIfNeeded(b); if (Active(b)) Send(b, "Update"); }
-            foreach (var b in Live())
-                foreach (var co in b.coroutines.ToList())
-                    if (!b.destroyed && b.gameObject.activeInHierarchy) co.Step(); else b.StopCoroutine(co);
-            foreach (var b in Live()) if (Active(b)) Send(b, "LateUpdate");
+            var live = Live();
+            foreach (var b in live) { StartIfNeeded(b); if (Active(b)) Send(b, "Update"); }
+            foreach (var b in live)
+                if (b.coroutines.Count > 0)
+                    foreach (var co in b.coroutines.ToArray())
+                        if (!b.destroyed && b.gameObject.activeInHierarchy) co.Step(); else b.StopCoroutine(co);
+            foreach (var b in live) if (Active(b)) Send(b, "LateUpdate");
             Input.EndFrame();
         }
 
@@ -66,7 +68,7 @@ namespace UnityEngine
             Application.quitting = false;
         }
 
-        internal static IEnumerable<MonoBehaviour> Live() => behaviours.ToList().Where(b => !b.destroyed && b.gameObject.inScene);
+        internal static List<MonoBehaviour> Live() => behaviours.Where(b => !b.destroyed && b.gameObject.inScene).ToList();
         static bool Active(MonoBehaviour b) => !b.destroyed && b.enabled && b.gameObject.activeInHierarchy;
 
         static void StartIfNeeded(MonoBehaviour b)
@@ -104,6 +106,10 @@ namespace UnityEngine
         {
             foreach (var b in go.GetComponentsInChildren<MonoBehaviour>(true)) { if (b.awoken && b.enabled) Send(b, "OnDisable"); b.StopAllCoroutines(); }
         }
+
+        static readonly object[] none = new object[0];
+
+        internal static object Send(MonoBehaviour b, string message) => Send(b, message, none);
 
         internal static object Send(MonoBehaviour b, string message, params object[] args)
         {
