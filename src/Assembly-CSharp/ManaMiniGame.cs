@@ -536,7 +536,7 @@ public class ManaMiniGame : Regist
         else
         {
             List<int> indexList = new List<int> { 1, 2, 3, 4, 5, 6, 7, 8, 9 };
-            int index = indexList.Random();
+            int index = indexList.Random(true);
             Flower flower = ManaReso.GetFlower(ManaGarden.FlowerInfoDic[Award.FlowerID], ManaReso.Get("SlotMini" + index, true));
             IdleList.Add(flower);
             for (int i = 0; i < indexList.Count; i++)
