@@ -308,7 +308,7 @@ public static partial class Game
         N_Confirm Image Button CanvasGroup
         N_Mask Image
         N_Tutorial CanvasGroup
-        O_Toast
+        O_Toast Text
         PlayerBk1
         PlayerBk2
         PlayerBk3
@@ -341,13 +341,14 @@ public static partial class Game
 
     /// <summary>Starts the game as a phone does, with the scene stand-in: the server stand-in on 127.0.0.1, Main created,
     /// frames run until the start is complete. The default save can be changed first.</summary>
-    public static void StartGame(Action<XmlNode> save = null)
+    public static void StartGame(Action<XmlNode> save = null, Action scene = null)
     {
         var spec = Objects.Split(new[] { ';', '\n' }, StringSplitOptions.RemoveEmptyEntries)
             .Select(row => row.Split(' ', StringSplitOptions.RemoveEmptyEntries)).Where(row => row.Length > 0)
             .SelectMany(row => new object[] { row[0], typeof(CanvasGroup) }.Concat(row.Skip(1).Select(TypeOf))).ToArray();
         Scene(spec);
         Prefabs();
+        scene?.Invoke();
         Server ??= new GameServer().Start();
         ManaServer.Url = Server.Url;
         if (save != null)
