@@ -253,6 +253,8 @@ public static partial class Game
         K_Tit Text
         L_AudioBtn Image Button
         L_AudioLab Text
+        L_AudioOff
+        L_AudioOn
         L_AudioTit Text
         L_ChangeBtn Image Button
         L_ChangeLab Text
@@ -263,6 +265,8 @@ public static partial class Game
         L_LanguageTit Text
         L_MusicBtn Image Button
         L_MusicLab Text
+        L_MusicOff
+        L_MusicOn
         L_ReportBtn Image Button
         L_ReportLab Text
         L_Setting CanvasGroup
@@ -385,7 +389,8 @@ public static partial class Game
             "GoldPosTra", "ScorePosTra", "FlashLight", typeof(Animator), "Flash", "Particle System", typeof(ParticleSystem), "MiniGame",
             "MiniGame/OperateBk", typeof(SpriteRenderer), "MiniGame/OperateIcon", typeof(SpriteRenderer), "MiniGame/OperateOutline1", typeof(SpriteRenderer));
         Prefab("Player", typeof(BoxCollider2D), "EnterGameTra", "Pos1", "Pos2");
-        Prefab("Music", "Theme", typeof(AudioSource), "Mini", typeof(AudioSource), "Clip", typeof(AudioSource));
+        foreach (var track in Prefab("Music", "Theme", typeof(AudioSource), "Mini", typeof(AudioSource), "Clip", typeof(AudioSource)).GetComponentsInChildren<AudioSource>().Take(2))
+        { track.volume = 0; track.clip = new AudioClip { name = track.name, length = 3 }; } // the theme and mini-game tracks fade in from silence
         Prefab("MainCamera", typeof(Camera)).tag = "MainCamera";
         Prefab("Star", typeof(Rigidbody2D), typeof(BoxCollider2D), "Icon", typeof(SpriteRenderer));
         Prefab("HudText", typeof(Text), typeof(CanvasGroup));

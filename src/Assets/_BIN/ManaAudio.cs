@@ -184,7 +184,7 @@ public class ManaAudio : Regist
 								continue;
 						}
 						yield return new WaitForSeconds (1.5f);
-						audioSource.Play ();
+						if (Music) audioSource.Play ();
 				}
 		}
 

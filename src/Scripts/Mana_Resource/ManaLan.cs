@@ -32,6 +32,12 @@ public class ManaLan : Regist
 
     public static Lan CurrentLan;
 
+    public override void Instantiate()
+    {
+        CurrentLan = ManaData.GetPlayerString("Language").ToEnum<Lan>();
+        Language.SwitchLanguage(CurrentLan);
+    }
+
     public static void Add(Text text, params object[] objs)
     {
         if (TextDic.ContainsKey(text))
