@@ -73,6 +73,7 @@ namespace UnityEngine
         {
             if (b.started || !Active(b) || !b.awoken) return;
             b.started = true;
+            Send(b, "OnApplicationPause", false); // as in Unity, sent as a script starts, after Awake
             object result = Send(b, "Start");
             if (result is IEnumerator routine) b.StartCoroutine(routine);
         }
