@@ -75,7 +75,6 @@ namespace UnityEngine
         {
             if (b.started || !Active(b) || !b.awoken) return;
             b.started = true;
-            Send(b, "OnApplicationPause", false); // as in Unity, sent as a script starts, after Awake
             object result = Send(b, "Start");
             if (result is IEnumerator routine) b.StartCoroutine(routine);
         }
@@ -100,7 +99,7 @@ namespace UnityEngine
         internal static void Awaken(Component comp)
         {
             if (!(comp is MonoBehaviour b) || b.destroyed || !b.gameObject.inScene || !b.gameObject.activeInHierarchy) return;
-            if (!b.awoken) { b.awoken = true; Send(b, "Awake"); }
+            if (!b.awoken) { b.awoken = true; Send(b, "Awake"); Send(b, "OnApplicationPause", false); } // as in Unity: after Awake, as the object starts
             if (b.enabled) Send(b, "OnEnable");
         }
         internal static void Disable(GameObject go)
