@@ -308,7 +308,7 @@ public static partial class Game
         N_Confirm Image Button CanvasGroup
         N_Mask Image
         N_Tutorial CanvasGroup
-        O_Toast
+        O_Toast Text
         PlayerBk1
         PlayerBk2
         PlayerBk3
