@@ -186,11 +186,11 @@ public static partial class Game
         F_StoreLab Text
         Fa_Garden
         Fa_Grid
-        Fb_Grid
+        Fb_Grid RectTransform GridLayoutGroup
         Fb_Magic
-        Fb_Scrr ScrollRect
-        Fc_Grid
-        Fc_Scrr ScrollRect
+        Fb_Scrr ScrollRect RectTransform
+        Fc_Grid RectTransform GridLayoutGroup
+        Fc_Scrr ScrollRect RectTransform
         Fc_Store
         Fd_Elf
         Fd_Grid
@@ -378,7 +378,7 @@ public static partial class Game
         }
         Prefab("FlowerItem", typeof(Button), typeof(Image), "Lab", typeof(Text), "Icon", typeof(Image), "Arrow0",
             "UIParticle System", typeof(UIPartical), typeof(Animator), typeof(ParticleSystem));
-        Prefab("SkillItem", "Tit", typeof(Text), "Lab", typeof(Text), "Icon", typeof(Image), "Btn", typeof(Button), typeof(Image), "BtnLab", typeof(Text), "Arrow0", "Arrow1");
+        Prefab("SkillItem", typeof(RectTransform), "Tit", typeof(Text), "Lab", typeof(Text), "Icon", typeof(Image), "Btn", typeof(Button), typeof(Image), "BtnLab", typeof(Text), "Arrow0", "Arrow1");
         Prefab("AchieveItem", "Tit", typeof(Text), "Lab", typeof(Text), "Icon", typeof(Image), "Slider", typeof(Slider), "Btn", typeof(Button), typeof(Image), "BtnLab", typeof(Text));
         Prefab("SignItem", "Lab1", typeof(Text), "Lab2", typeof(Text), "Icon1", typeof(Image), "Icon2", typeof(Image));
         Prefab("Flower", typeof(BoxCollider2D), "FlowerIcon", typeof(SpriteRenderer), "GoldBk", typeof(SpriteRenderer), "GoldIcon", typeof(SpriteRenderer),

@@ -190,5 +190,5 @@ namespace UnityEngine.UI
 
     public class ContentSizeFitter : UIBehaviour { }
 
-    public class GraphicRaycaster : UIBehaviour { }
+    [RequireComponent(typeof(Canvas))] public class GraphicRaycaster : UIBehaviour { }
 }

@@ -62,14 +62,16 @@ namespace UnityEngine
     {
         public float orthographicSize = 5;
         public bool orthographic = true;
-        /// <summary>The first enabled camera tagged MainCamera.</summary>
+        static Camera main_;
+        /// <summary>The first enabled camera tagged MainCamera (kept while it stays so: a search of the scene is slow).</summary>
         public static Camera main
         {
             get
             {
+                if (main_ != null && main_.enabled && main_.gameObject.tag == "MainCamera" && main_.gameObject.inScene) return main_;
                 foreach (var root in Engine.Roots)
                     foreach (var cam in root.GetComponentsInChildren<Camera>())
-                        if (cam.enabled && cam.gameObject.tag == "MainCamera" && cam.gameObject.inScene) return cam;
+                        if (cam.enabled && cam.gameObject.tag == "MainCamera" && cam.gameObject.inScene) return main_ = cam;
                 return null;
             }
         }

@@ -529,6 +529,7 @@ public class ManaCenter : Regist
             }
             for (int i = 0; i < TempUseList[a].Count; i++)
             {
+                UseList.Remove(TempUseList[a][i]);
                 TempUseList[a][i].AnnulA();
                 TempCoolList.Add(TempUseList[a][i]);
             }

@@ -421,6 +421,7 @@ public class BigSkill : Skill
             if (BarStatus == SkillStatus.Use)
             {
                 AnnulB();
+                ManaCenter.UseList.Remove(this);
             }
 
             NewUpgradeAmt = Auxiliary.FmlParse(UpgradeFml, "a", NewUpgradeAmt.ToString("0.00"));

@@ -313,6 +313,7 @@ public class Ability : SkillRoot {
             UpgradeValue(ref NewCoinPerson, CoinPerson, UpgradePlus, 1);
             UseA();
             UseB();
+            UseC();
             if (ID == "Ability1") {
                 ManaCenter.Level++;
             }
