@@ -68,7 +68,7 @@ namespace UnityEngine
         {
             get
             {
-                if (main_ != null && main_.enabled && main_.gameObject.tag == "MainCamera" && main_.gameObject.inScene) return main_;
+                if (main_ != null && main_.enabled && main_.gameObject.activeInHierarchy && main_.gameObject.tag == "MainCamera" && main_.gameObject.inScene) return main_;
                 foreach (var root in Engine.Roots)
                     foreach (var cam in root.GetComponentsInChildren<Camera>())
                         if (cam.enabled && cam.gameObject.tag == "MainCamera" && cam.gameObject.inScene) return main_ = cam;
