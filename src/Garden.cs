@@ -189,7 +189,7 @@ public class Garden : Regist, IDragHandler, IPointerClickHandler, IEndDragHandle
                     }
                     else
                     {
-                        float TempL = Mathf.Abs(GardenPage.position.x - PagePos[CurPage].x) / .7f;
+                        float TempL = Mathf.Abs(GardenPage.position.x - ExtensionList.Last(PagePos, 1).x) / .7f;
                         float TempD = Mathf.Lerp(SlideSensi, 0, TempL);
                         float TempG = Mathf.Clamp(eventData.delta.x / 10f, -2, 2) * TempD;
                         GardenPage.Translate(GardenPage.right * TempG, Space.World);

@@ -49,11 +49,9 @@ public class URLRequest : MonoBehaviour
 /// </summary>
 public static class Debuger
 {
-    public static bool EnableLog = true;
-
     public static void Log(string message)
     {
-        if (EnableLog) Debug.Log(message);
+        Debug.Log(message);
     }
 }
 
