@@ -1,7 +1,8 @@
 // Stand-in for Unity's UI (UnityEngine.UI, UnityEngine.EventSystems, UnityEngine.Events): the components keep their
-// state; a Button answers OnPointerClick with its onClick; nothing is drawn.
+// state; a Button answers OnPointerClick with its onClick; a Text lays its characters out in a row; nothing is drawn.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.Events
@@ -70,6 +71,7 @@ namespace UnityEngine.UI
         public int currentVertCount => vertices.Count;
         public void Clear() { vertices.Clear(); }
         public void AddUIVertexQuad(UIVertex[] verts) { vertices.AddRange(verts); }
+        public void PopulateUIVertex(ref UIVertex vertex, int i) { vertex = vertices[i]; }
         public void GetUIVertexStream(List<UIVertex> stream) { stream.Clear(); stream.AddRange(vertices); }
     }
 
@@ -108,9 +110,10 @@ namespace UnityEngine.UI
 
     public class Text : MaskableGraphic
     {
-        [SerializeField] string text_ = string.Empty;
-        public virtual string text { get => text_; set => text_ = value ?? string.Empty; }
-        public int fontSize = 14;
+        [SerializeField] protected string m_Text = string.Empty;
+        public virtual string text { get => m_Text; set { m_Text = value ?? string.Empty; SetVerticesDirty(); } }
+        [SerializeField] int fontSize_ = 14;
+        public int fontSize { get => fontSize_; set { fontSize_ = value; SetVerticesDirty(); } }
         public Font font;
         public bool supportRichText = true;
         /// <summary>A character is half the font size wide; a line is the font size high.</summary>
@@ -119,6 +122,15 @@ namespace UnityEngine.UI
             get { float w = 0; foreach (var line in text.Split('\n')) w = Math.Max(w, line.Length * fontSize * 0.5f); return w; }
         }
         public virtual float preferredHeight => text.Split('\n').Length * fontSize;
+        /// <summary>A plain layout: each character a quad, half the font size wide and the font size high, in a row.</summary>
+        protected override void OnPopulateMesh(VertexHelper toFill)
+        {
+            toFill.Clear();
+            float w = fontSize * 0.5f;
+            for (int i = 0; i < m_Text.Length; i++)
+                toFill.AddUIVertexQuad(new[] { new Vector3(i * w, 0), new Vector3(i * w + w, 0), new Vector3(i * w + w, -fontSize), new Vector3(i * w, -fontSize) }
+                    .Select(p => new UIVertex { position = p, color = color }).ToArray());
+        }
     }
 
     public class Selectable : UIBehaviour
