@@ -17,7 +17,6 @@ public class AchieveTests
             s["TutorialA"].Attributes[0].Value = "0";
             save?.Invoke(s);
         });
-        Game.Until(() => ManaCenter.Complete);
         Game.Frames(30);
     }
 

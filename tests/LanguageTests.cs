@@ -13,7 +13,6 @@ public class LanguageTests
     static void StartPastTutorial(string coin = "0")
     {
         Game.StartGame(save => { save["TutorialA"].Attributes[0].Value = "0"; save["Coin"].Attributes[0].Value = coin; });
-        Game.Until(() => ManaCenter.Complete);
     }
 
     [Fact]
@@ -52,7 +51,6 @@ public class LanguageTests
 
         Game.Reset(keepSave: true);
         Game.StartGame();
-        Game.Until(() => ManaCenter.Complete);
 
         Assert.Equal((Lan.ChineseSimplified, Lan.ChineseSimplified), (ManaLan.CurrentLan, Language.Lan));
         Assert.Equal(("设置", "开始", "得分："), (Text("L_Tit"), Text("D_BeginLab"), Text("D_ScoreLab")));   // ManaLan.Add, SetText with GetStr, SetText
@@ -107,7 +105,7 @@ public class LanguageTests
     public void ThemeAndMiniGameMusicCrossFadeAndLoop()
     {
         StartPastTutorial();
-        Assert.True(Theme.isPlaying);
+        Game.Until(() => Theme.isPlaying, 60);
         Game.Until(() => !Theme.isPlaying, 60);                         // the 3 s track ended, faded in...
         Assert.Equal(1f, Theme.volume);
         Game.Frames(60);

@@ -19,7 +19,6 @@ public class MiniGameTests
             save["TutorialA"].Attributes[0].Value = "0";
             save["MiniGameIndex"].Attributes[0].Value = miniGameIndex.ToString();
         });
-        Game.Until(() => ManaCenter.Complete);
         UnityEngine.Random.InitState(seed);
         Btn("C_MiniGame").onClick.Invoke();
     }

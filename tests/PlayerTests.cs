@@ -26,7 +26,6 @@ public class PlayerTests : IDisposable
     static void Start(Action<XmlNode> save, Action scene = null)
     {
         Game.StartGame(s => { s["TutorialA"].Attributes[0].Value = "0"; save?.Invoke(s); }, scene);
-        Game.Until(() => ManaCenter.Complete);
     }
 
     static string[] Armature(Component player) => player.transform.Find("Armature").Cast<Transform>().Select(t => t.name).ToArray();

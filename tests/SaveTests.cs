@@ -15,7 +15,6 @@ public class SaveTests
     static void Start()
     {
         Game.StartGame(save => save["TutorialA"].Attributes[0].Value = "0");
-        Game.Until(() => ManaCenter.Complete);
     }
 
     /// <summary>The next start after a quit, on the save that the quit left.</summary>
@@ -23,7 +22,6 @@ public class SaveTests
     {
         Game.Reset(keepSave: true);
         Game.StartGame();
-        Game.Until(() => ManaCenter.Complete);
     }
 
     static void Press(string button) => ManaReso.Get<Button>(button).onClick.Invoke();

@@ -344,7 +344,7 @@ public static partial class Game
     public static GameServer Server;
 
     /// <summary>Starts the game as a phone does, with the scene stand-in: the server stand-in on 127.0.0.1, Main created,
-    /// frames run until the start is complete. The default save can be changed first.</summary>
+    /// frames run until the start is complete and the login answered. The default save can be changed first.</summary>
     public static void StartGame(Action<XmlNode> save = null, Action scene = null)
     {
         var spec = Objects.Split(new[] { ';', '\n' }, StringSplitOptions.RemoveEmptyEntries)
@@ -363,7 +363,7 @@ public static partial class Game
             ManaData.PlayerDoc_ = doc;
         }
         new GameObject("Main").AddComponent<Main>();
-        Until(() => Initializer.Complete || Errors.Count > 0);
+        Until(() => Initializer.Complete && ManaCenter.Complete || Errors.Count > 0);
         Assert.True(Errors.Count == 0, string.Join("\n", Errors));
     }
 

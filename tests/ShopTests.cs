@@ -13,7 +13,6 @@ public class ShopTests
     static void Start(Action<XmlNode> edit)
     {
         Game.StartGame(save => { Set(save, "TutorialA", "0"); edit(save); });
-        Game.Until(() => ManaCenter.Complete);
     }
 
     static void Set(XmlNode save, string name, string value) => save[name].Attributes[0].Value = value;
@@ -164,7 +163,6 @@ public class ShopTests
     public void TutorialPaysTheGardenForThePlayer()
     {
         Game.StartGame(save => { Set(save, "TutorialIndexA", "6"); ShopOffScreen(); });
-        Game.Until(() => ManaCenter.Complete);
 
         Game.Click("C_Manage");
         Game.Frames(30);

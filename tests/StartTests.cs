@@ -11,7 +11,6 @@ public class StartTests
     public void MainStartsTheGameThroughTheServerWithItsDataAndItsSave()
     {
         Game.StartGame();
-        Game.Until(() => ManaCenter.Complete);
 
         Assert.Equal(new[] { "Auxiliary", "ManaReso", "ManaTutorial", "ManaLan", "ManaAnim", "ManaAudio", "ManaAchieve", "ManaUI", "ManaSign",
             "ManaGarden", "ManaCenter", "ManaPlayer", "ManaServer", "ManaMiniGame", "ManaInfo" }, Initializer.RegistList.Take(15).Select(r => r.GetType().Name));

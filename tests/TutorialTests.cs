@@ -22,7 +22,6 @@ public class TutorialTests : IDisposable
             ManaReso.Get("K_Bubble0").localScale = Vector3.zero;
             save?.Invoke(s);
         });
-        Game.Until(() => ManaCenter.Complete);
     }
 
     static void Past(XmlNode save) => save["TutorialA"].Attributes[0].Value = "0";

@@ -33,7 +33,6 @@ public class VisitTests
     static void Start(int coin, string plants = "1,0", params string[] abilities)
     {
         Game.StartGame(save => Edit(save, coin, plants, "PlayerPink", abilities));
-        Game.Until(() => ManaCenter.Complete);
         Game.Until(() => !ManaReso.Get("I_BlackMask").gameObject.activeSelf);
     }
 
@@ -72,7 +71,8 @@ public class VisitTests
         Start(1000);
         double coin = ManaCenter.Coin;
 
-        UnityEngine.Random.InitState(2);   // draws 0.771 (> CreateRate: the server's rand) and 0.404 (<= AwardRate: a gold flower)
+        ManaVisit.CreateRate = 0;   // the draws go the server's way (rand) and to a gold flower, however the frames fall
+        ManaVisit.AwardRate = 1;
         Visit.onClick.Invoke();
         Assert.Equal(coin - 160, ManaCenter.Coin);
         Assert.False(Visit.interactable);
@@ -133,7 +133,7 @@ public class VisitTests
         Start(1000, "1,0 2,1", "Ability2=1", "Ability5=1", "Ability6=1");
         string own = Garden;
 
-        UnityEngine.Random.InitState(1);   // draws 0.249 (<= CreateRate): a garden made by WriteArchive
+        ManaVisit.CreateRate = 1;   // the draw goes to a garden made by WriteArchive
         Visit.onClick.Invoke();
         Game.Until(() => ManaVisit.InVisit);
         string visited = Plants;
