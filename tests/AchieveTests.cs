@@ -8,12 +8,11 @@ public class AchieveTests
 {
     public AchieveTests() { Game.Reset(); }
 
-    /// <summary>Starts a player past tutorial A, with the sign-in panels closed as the scene has them; the save can be edited further.</summary>
+    /// <summary>Starts a player past tutorial A; the save can be edited further.</summary>
     static void Start(Action<XmlNode> save = null)
     {
         Game.StartGame(s =>
         {
-            foreach (var panel in new[] { "B_SignIn", "Ba_Notice", "Bb_SignIn" }) { ManaReso.Get<CanvasGroup>(panel).alpha = 0; ManaReso.SetActive(panel, false); }
             s["TutorialA"].Attributes[0].Value = "0";
             save?.Invoke(s);
         });

@@ -287,7 +287,7 @@ public class AnimTests
     [Fact]
     public void Zoom2DGoesToItsTargetStaysAndComesBack()
     {
-        Game.Scene("MainCamera", typeof(Camera), "Elf");
+        Scene.Objects("MainCamera", typeof(Camera), "Elf");
         Transform cam = ManaReso.Get("MainCamera");
         cam.position = new Vector3(0, 0, -10);
         ManaReso.Get("Elf").position = new Vector3(2, 3, 0);

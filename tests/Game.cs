@@ -1,15 +1,17 @@
-// Test helpers: a fresh game for each test, and the scene objects that a job reads.
+// Test helpers: a fresh game for each test, started on the scene stand-in (stubs/Scene), and the player's input.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Xml;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using Xunit;
 
-public static partial class Game
+public static class Game
 {
     static readonly List<(FieldInfo field, object value)> initial = typeof(Regist).Assembly.GetTypes()
         .Where(t => !t.IsGenericTypeDefinition)
@@ -43,38 +45,22 @@ public static partial class Game
         Application.persistentDataPath = keepSave ? saveFolder : Path.Combine(Path.GetTempPath(), "MyLovelyGardenTests", Guid.NewGuid().ToString("N"));
     }
 
-    /// <summary>Makes scene objects (a name, then the components of that object) under one root and hands them to ManaReso.TraDic.</summary>
-    public static Transform Scene(params object[] spec)
+    /// <summary>Starts the game on the scene stand-in, as a phone does: frames run until the start is complete and the login
+    /// answered. The default save, and the scene before the start, can be changed first.</summary>
+    public static void StartGame(Action<XmlNode> save = null, Action scene = null)
     {
-        var root = new GameObject("SceneRoot" + Guid.NewGuid().ToString("N")).transform;
-        GameObject current = null;
-        foreach (var item in spec)
+        Scene.Build();
+        scene?.Invoke();
+        if (save != null)
         {
-            if (item is string name) { current = new GameObject(name); current.transform.SetParent(root, false); }
-            else current.AddComponent((Type)item);
+            var doc = new XmlDocument();
+            doc.Load(Path.Combine(Application.streamingAssetsPath, "config", "PlayerConfig.xml"));
+            save(doc.SelectSingleNode("PlayerConfig"));
+            ManaData.PlayerDoc_ = doc;
         }
-        foreach (Transform child in root) Auxiliary.CompileDic(child, ManaReso.TraDic);
-        return root;
-    }
-
-    /// <summary>Makes a prefab: the placeholder asset of that name from a bundle, with the children and components given as
-    /// in Scene (types before the first name go on the prefab's root; "A/B" is B under A), and hands it to ManaReso.ObjDic, where Load finds it.</summary>
-    public static GameObject Prefab(string name, params object[] spec)
-    {
-        var prefab = AssetBundle.LoadFromFile(Path.GetTempPath()).LoadAsset<GameObject>(name);
-        GameObject current = prefab;
-        foreach (var item in spec)
-        {
-            if (item is string child)
-            {
-                int slash = child.LastIndexOf('/');
-                current = new GameObject(child.Substring(slash + 1));
-                current.transform.SetParent(slash < 0 ? prefab.transform : prefab.transform.Find(child.Substring(0, slash)), false);
-            }
-            else current.AddComponent((Type)item);
-        }
-        ManaReso.ObjDic[name] = prefab;
-        return prefab;
+        Scene.Start();
+        Until(() => Initializer.Complete && ManaCenter.Complete || Errors.Count > 0);
+        Assert.True(Errors.Count == 0, string.Join("\n", Errors));
     }
 
     /// <summary>Loads the bundles as the game does (Bundle), which also makes the UI roots and reads the save.</summary>

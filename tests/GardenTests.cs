@@ -10,10 +10,9 @@ public class GardenTests
 {
     public GardenTests() { Game.Reset(); }
 
-    // a player past tutorial A; the flower panel is closed; the backgrounds' and the player's places for the last page lie left of those for the first
+    // a player past tutorial A; the backgrounds' and the player's places for the last page lie left of those for the first
     static void Start(Action<XmlNode> save = null) => Game.StartGame(s => { s["TutorialA"].Attributes[0].Value = "0"; save?.Invoke(s); }, () =>
     {
-        ManaReso.Get<CanvasGroup>("G_Flower").alpha = 0;
         ManaReso.Get("Pos22").position = new Vector3(-4.8f, 0, 0);
         ManaReso.Get("Pos32").position = new Vector3(-9.6f, 0, 0);
         ManaReso.Get("Pos42").position = new Vector3(-14.4f, 0, 0);

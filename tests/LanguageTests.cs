@@ -97,7 +97,6 @@ public class LanguageTests
 
     static void EnterMiniGame()
     {
-        ManaReso.Get<CanvasGroup>("D_MiniGame").alpha = 0; // the mini-game screen is hidden in the scene
         Btn("C_MiniGame").onClick.Invoke();
     }
 

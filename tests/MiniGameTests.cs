@@ -100,6 +100,7 @@ public class MiniGameTests
         Assert.True(ManaMiniGame.DropDiamond);
         Assert.Equal(0, ManaMiniGame.MiniGameIndex);
         double coin = ManaCenter.Coin, diamond = ManaCenter.Diamond;
+        float plus = ManaCenter.SkillPlus;     // the award's flower, if it comes, adds to it after the coins are counted
         int golds = 0, diamonds = 0, bonusCoin = 0, bonusDiamond = 0;
         double games = ManaCenter.MiniGameAmt;
         while (ManaMiniGame.Game)
@@ -122,7 +123,7 @@ public class MiniGameTests
 
         Award award = ManaMiniGame.Award;
         Assert.Equal(0, award.Rate);
-        Assert.Equal((int)((int)(0.5f + level * 20) * (1f + ManaCenter.SkillPlus) + bonusCoin), award.Coin);
+        Assert.Equal((int)((int)(0.5f + level * 20) * (1f + plus) + bonusCoin), award.Coin);
         Assert.InRange(award.Diamond, bonusDiamond, bonusDiamond + 3);
         Assert.Equal(coin + award.Coin, ManaCenter.Coin);
         Assert.Equal(diamond + award.Diamond, ManaCenter.Diamond);

@@ -79,7 +79,7 @@ public class PlayerTests : IDisposable
     {
         Start(save => save["PlantList"].Attributes[0].Value = "1,0", () =>
         {
-            GameObject prefab = Game.Prefab("HudText", typeof(TextPlus), typeof(CanvasGroup), "Image", typeof(ImagePlus));
+            GameObject prefab = Scene.Prefab("HudText", typeof(TextPlus), typeof(CanvasGroup), "Image", typeof(ImagePlus));
             prefab.GetComponent<TextPlus>().ImagePlus = prefab.GetComponentInChildren<ImagePlus>();
         });
         Flower flower = ManaGarden.SlotList[0].Flower;
@@ -104,7 +104,7 @@ public class PlayerTests : IDisposable
     public void ATextPlusGivesItsImageAQuadAtEachTagTheAtlasKnows(string str, params float[] xs)
     {
         Game.Bundles();
-        Game.Scene("Lab", typeof(TextPlus), "Icon", typeof(ImagePlus));
+        Scene.Objects("Lab", typeof(TextPlus), "Icon", typeof(ImagePlus));
         TextPlus text = ManaReso.Get<TextPlus>("Lab");
         text.ImagePlus = ManaReso.Get<ImagePlus>("Icon");
         text.fontSize = 20;
@@ -117,6 +117,8 @@ public class PlayerTests : IDisposable
     public void PlantingStartsTheItemsParticlesThatPointsUIDrawsAsQuadsAndClosingTheFlowersStopsThem()
     {
         Start(null, () => ((GameObject)ManaReso.ObjDic["FlowerItem"]).GetComponentInChildren<UIPartical>().sprite = new UnityEngine.Sprite { rect = new Rect(0, 0, 30, 15) });
+        GameObject slot = ManaGarden.SlotList[0].gameObject;   // a tap on an open slot opens the flowers
+        Garden.Instance.OnPointerClick(new PointerEventData(null) { rawPointerPress = slot, hovered = { slot } });
         FlowerInfo info = ManaGarden.FlowerInfoDic[2];
         info.Button.onClick.Invoke();
         Assert.True(info.Plant);
@@ -141,7 +143,7 @@ public class PlayerTests : IDisposable
             XmlAttributeCollection garden = save.SelectSingleNode("SkillList/Skill[@ID='Ability1']").Attributes;
             garden["ItemStatus"].Value = "Upgrade";
             garden["Level"].Value = "1";
-        }, () => Game.Prefab("LightwallUI", typeof(ParticleSystem), typeof(LightwallUI)).GetComponent<LightwallUI>().sprite = new UnityEngine.Sprite { rect = new Rect(0, 0, 50, 25) });
+        }, () => Scene.Prefab("LightwallUI", typeof(ParticleSystem), typeof(LightwallUI)).GetComponent<LightwallUI>().sprite = new UnityEngine.Sprite { rect = new Rect(0, 0, 50, 25) });
         Game.Click("F_SkillBk11");
         LightwallUI lightwall = ManaReso.Get("Canvas").GetComponentInChildren<LightwallUI>();
         Assert.True(lightwall.ParticleSystem.isPlaying);
@@ -163,7 +165,7 @@ public class PlayerTests : IDisposable
     public void HudTextPlusRisesInItsDirectionOrGlidesToItsPosition()
     {
         Game.Manager<ManaAnim>();
-        Game.Scene("Hud", typeof(Text), typeof(Outline), typeof(CanvasGroup), typeof(HudTextPlus));
+        Scene.Objects("Hud", typeof(Text), typeof(Outline), typeof(CanvasGroup), typeof(HudTextPlus));
         HudTextPlus hud = ManaReso.Get<HudTextPlus>("Hud");
         hud.Show("+5", 30, 100);
         Game.Frames(10);
@@ -178,7 +180,7 @@ public class PlayerTests : IDisposable
     [Fact]
     public void ScrollRectPlusMovesItsContentAndCallsItsDragEvents()
     {
-        Game.Scene("Scrr", typeof(ScrollRectPlus), "Content", typeof(RectTransform));
+        Scene.Objects("Scrr", typeof(ScrollRectPlus), "Content", typeof(RectTransform));
         ScrollRectPlus scroll = ManaReso.Get<ScrollRectPlus>("Scrr");
         scroll.content = ManaReso.Get<RectTransform>("Content");
         var events = new List<string>();

@@ -29,7 +29,7 @@ public class SaveTests
     static string Bubble => ManaReso.Get<Text>("K_Lab").text;
 
     static bool ServerHolds(string id, double coin) =>
-        Game.Server.Saves.TryGetValue(id, out string save) && save.Contains("<Coin value=\"" + coin + "\"");
+        Scene.Server.Saves.TryGetValue(id, out string save) && save.Contains("<Coin value=\"" + coin + "\"");
 
     [Fact]
     public void QuitSavesEncryptedWithItsHashAndTheNextStartReadsItBack()

@@ -34,10 +34,8 @@ public class ShopTests
     static void Quit(XmlNode save, int secondsAgo)
     {
         Set(save, "QuitFlag", "1");
-        Set(save, "QuitTime", (DateTime.Now + Game.Server.ClockOffset).AddSeconds(-secondsAgo).ToString("yyyy-MM-dd HH:mm:ss"));
+        Set(save, "QuitTime", (DateTime.Now + Scene.Server.ClockOffset).AddSeconds(-secondsAgo).ToString("yyyy-MM-dd HH:mm:ss"));
     }
-
-    static void ShopOffScreen() => ManaReso.Get("F_Manage0").position = new Vector3(0, -20, 0);
 
     static void Click(string item) => Game.Click(ManaCenter.SkillDic[item].ItemBtn.gameObject);
 
@@ -83,7 +81,7 @@ public class ShopTests
         // 100 cycles: 2 with Sunshine (22.5 * 1.9 coins), 98 after it (15 * 1.9 coins); offline_config gives c*0.5
         Assert.Equal("1439", Text("Ba_IconLab"));
         Assert.Equal(1439, ManaCenter.Coin);
-        Game.Frames(20);
+        Game.Frames(30);
         Assert.Equal(1, Alpha("B_SignIn"));
         Assert.Equal(1, Alpha("Ba_Notice"));
         // Sunshine ended and cooled down while away: it can be bought again, and stays so with its buff gone
@@ -128,17 +126,15 @@ public class ShopTests
         ManaCenter.Pay("Skill2", 0, Current.AD, () => rewarded = true);
         Assert.True(rewarded);
         Assert.Equal(1, ManaCenter.AdAmt);
+        Engine.Pause(true);     // the ad took the game to the background and back; the next return logs in again
+        Engine.Pause(false);
+        Assert.True(ManaCenter.LoginLock);
     }
 
     [Fact]
     public void PaymentShortOfCoinsOrDiamondsShowsTheBubbleThatLeadsToTheShop()
     {
-        Start(save =>
-        {
-            Garden(save, 2);
-            ManaReso.Get<ScrollRect>("Fb_Scrr").content = (RectTransform)ManaReso.Get("Fb_Grid");
-            ManaReso.Get<ScrollRect>("Fc_Scrr").content = (RectTransform)ManaReso.Get("Fc_Grid");
-        });
+        Start(save => Garden(save, 2));
 
         foreach (var (item, shortOf, shop) in new[] { ("Skill1", "ShortCoin", "Fb_Magic"), ("Skill2", "ShortDiamond", "Fc_Store") })
         {
@@ -153,7 +149,7 @@ public class ShopTests
             Game.Frames(20);
             Assert.Equal(0, Alpha("Fe_Info"));
             Game.Click("K_Confirm");
-            Game.Frames(30);
+            Game.Frames(80);
             Assert.True(ManaReso.Get(shop).gameObject.activeSelf);
         }
         Assert.Empty(Game.Errors);
@@ -162,7 +158,7 @@ public class ShopTests
     [Fact]
     public void TutorialPaysTheGardenForThePlayer()
     {
-        Game.StartGame(save => { Set(save, "TutorialIndexA", "6"); ShopOffScreen(); });
+        Game.StartGame(save => { Set(save, "TutorialIndexA", "6"); });
 
         Game.Click("C_Manage");
         Game.Frames(30);
@@ -233,7 +229,7 @@ public class ShopTests
         Game.Frames(10);
         Assert.Equal(1, Alpha("Fg_Reconnect"));
         Assert.Equal(SkillStatus.Buy, breeze.BarStatus);
-        ManaServer.Url = Game.Server.Url;
+        ManaServer.Url = Scene.Server.Url;
         Game.Click("Fg_Btn");
         Game.Until(() => ManaServer.Connect_);
         Game.Frames(10);
@@ -269,8 +265,6 @@ public class ShopTests
         {
             Set(save, "Coin", "10000");
             Garden(save, 3);
-            ShopOffScreen();
-            ManaReso.Get<SpriteRenderer>("Rainbow").color = new Color(1, 1, 1, 0);  // the rainbow not shown yet
         });
         Game.Click("C_Manage");
         Game.Frames(30);

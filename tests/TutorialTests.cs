@@ -12,17 +12,7 @@ public class TutorialTests : IDisposable
     public TutorialTests() { Game.Reset(); }
     public void Dispose() { Assert.True(Game.Errors.Count == 0, string.Join("\n", Game.Errors)); }
 
-    /// <summary>Starts the game with the panels the jobs open hidden and the manage panel below the screen, as the scene has them.</summary>
-    static void Start(Action<XmlNode> save = null)
-    {
-        Game.StartGame(s =>
-        {
-            foreach (var panel in new[] { "C_Group", "D_MiniGame", "Da_Info", "G_Flower", "Fe_Info", "J_Info", "O_Toast" }) ManaReso.Get<CanvasGroup>(panel).alpha = 0;
-            ManaReso.Get("F_Manage0").position = new Vector3(0, -10, 0);
-            ManaReso.Get("K_Bubble0").localScale = Vector3.zero;
-            save?.Invoke(s);
-        });
-    }
+    static void Start(Action<XmlNode> save = null) => Game.StartGame(save);
 
     static void Past(XmlNode save) => save["TutorialA"].Attributes[0].Value = "0";
     static void Set(XmlNode save, string node, string value) => save[node].Attributes[0].Value = value;

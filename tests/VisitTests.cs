@@ -61,12 +61,12 @@ public class VisitTests
     public void VisitPaysAndEntersAnotherPlayersGardenWithOneGoldFlower()
     {
         // a server whose only save is another player's: level 20, the rainbow, two elves, two slots, two plants, pink
-        Game.Server?.Dispose();
-        Game.Server = new GameServer().Start();
+        Scene.Server?.Dispose();
+        Scene.Server = new GameServer().Start();
         var other = new XmlDocument();
         other.Load(Path.Combine(Application.streamingAssetsPath, "config", "PlayerConfig.xml"));
         Edit(other["PlayerConfig"], 0, "3,0 4,1", "PlayerBrown", "Ability1=20", "Ability2=1", "Ability5=1", "Ability6=1");
-        new HttpClient().Send(new HttpRequestMessage(HttpMethod.Post, Game.Server.Url + "save") { Content = new FormUrlEncodedContent(
+        new HttpClient().Send(new HttpRequestMessage(HttpMethod.Post, Scene.Server.Url + "save") { Content = new FormUrlEncodedContent(
             new Dictionary<string, string> { ["u"] = "200000", ["l"] = other.OuterXml }) }).EnsureSuccessStatusCode();
         Start(1000);
         double coin = ManaCenter.Coin;

@@ -1,5 +1,4 @@
-// Stand-in for Unity IAP (UnityEngine.Purchasing), a billing service: it initializes, and every purchase fails
-// as unpaid unless a test's own call (PayNext) made the next one pay.
+// Stand-in for Unity IAP (UnityEngine.Purchasing), a billing service: it initializes, and every purchase fails as unpaid.
 using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
@@ -51,10 +50,6 @@ namespace UnityEngine.Purchasing
 
     public static class UnityPurchasing
     {
-        static bool payNext;
-        /// <summary>Not Unity's: a test's own call that makes the next purchase pay.</summary>
-        public static void PayNext() { payNext = true; }
-
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
             listener.OnInitialized(new Store(listener, builder.products), new Extensions());
@@ -70,8 +65,7 @@ namespace UnityEngine.Purchasing
             public void InitiatePurchase(string productId)
             {
                 var product = new Product { definition = products.Find(p => p.id == productId) ?? new ProductDefinition { id = productId } };
-                if (payNext) { payNext = false; listener.ProcessPurchase(new PurchaseEventArgs { purchasedProduct = product }); }
-                else listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
+                listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
             }
         }
     }

@@ -1,17 +1,16 @@
-// The scene stand-in: the named objects that the game's start and jobs look up (in Unity they come from the scene
-// and the UI prefabs), with the components that the scripts use on them, and the prefabs they instantiate.
+// Stand-in for the Unity scene and the UI prefabs, which the engine loads before Main runs: the named objects that the
+// game's start and jobs look up, with the components that the scripts use on them, in the state the game expects them,
+// and the prefabs they instantiate; it also brings up the game server stand-in and creates the object that carries Main.
 using System;
 using System.IO;
 using System.Linq;
-using System.Xml;
 using UnityEngine;
 using UnityEngine.UI;
-using Xunit;
 
-public static partial class Game
+public static class Scene
 {
     // name, then the components of that object (every object also has a CanvasGroup)
-    const string Objects = @"
+    const string Named = @"
         A_HudParent
         B_SignIn CanvasGroup
         Ba_Confirm Image Button
@@ -341,30 +340,74 @@ public static partial class Game
         TutorialCollider BoxCollider2D
         TutorialMask SpriteRenderer";
 
+    // what the game only opens or fades in starts hidden: panels at alpha 0, masks transparent, the decorations also inactive
+    const string HiddenPanels = "B_SignIn Ba_Notice Bb_SignIn C_Group C_MiniGame D_MiniGame Da_Info Da_GetAward Fe_Info Fg_Reconnect G_Flower H_FlowerCard J_Info L_Setting La_Info Lb_Info N_Arrow O_Toast";
+    const string HiddenMasks = "D_Mask K_Bubble N_Mask";
+    const string HiddenDecorations = "Rainbow Tree1 Tree2 Bird0";
+
     public static GameServer Server;
 
-    /// <summary>Starts the game as a phone does, with the scene stand-in: the server stand-in on 127.0.0.1, Main created,
-    /// frames run until the start is complete and the login answered. The default save can be changed first.</summary>
-    public static void StartGame(Action<XmlNode> save = null, Action scene = null)
+    /// <summary>Builds the scene: the named objects, handed to ManaReso.TraDic, and the prefabs, handed to ManaReso.ObjDic.</summary>
+    public static void Build()
     {
-        var spec = Objects.Split(new[] { ';', '\n' }, StringSplitOptions.RemoveEmptyEntries)
+        Objects(Named.Split(new[] { ';', '\n' }, StringSplitOptions.RemoveEmptyEntries)
             .Select(row => row.Split(' ', StringSplitOptions.RemoveEmptyEntries)).Where(row => row.Length > 0)
-            .SelectMany(row => new object[] { row[0], typeof(CanvasGroup) }.Concat(row.Skip(1).Select(TypeOf))).ToArray();
-        Scene(spec);
+            .SelectMany(row => new object[] { row[0], typeof(CanvasGroup) }.Concat(row.Skip(1).Select(TypeOf))).ToArray());
+        foreach (var name in HiddenPanels.Split(' ')) ManaReso.Get<CanvasGroup>(name).alpha = 0;
+        foreach (var name in HiddenMasks.Split(' ')) ManaReso.Get<Image>(name).color = new Color(1, 1, 1, 0);
+        foreach (var name in HiddenDecorations.Split(' '))
+        {
+            ManaReso.Get<SpriteRenderer>(name).color = new Color(1, 1, 1, 0);
+            ManaReso.SetActive(name, false);
+        }
+        ManaReso.Get("K_Bubble0").localScale = Vector3.zero;
+        ManaReso.Get("F_Manage0").position = ManaReso.Get("M_Achieve0").position = new Vector3(0, -10, 0); // below the screen
+        ManaReso.Get<ScrollRect>("Fb_Scrr").content = (RectTransform)ManaReso.Get("Fb_Grid");
+        ManaReso.Get<ScrollRect>("Fc_Scrr").content = (RectTransform)ManaReso.Get("Fc_Grid");
         Prefabs();
-        scene?.Invoke();
+    }
+
+    /// <summary>Starts the game as the phone does once the scene is loaded: the server stand-in on 127.0.0.1, ManaServer.Url
+    /// pointed at it, and the scene object that carries Main.</summary>
+    public static void Start()
+    {
         Server ??= new GameServer().Start();
         ManaServer.Url = Server.Url;
-        if (save != null)
-        {
-            var doc = new XmlDocument();
-            doc.Load(Path.Combine(Application.streamingAssetsPath, "config", "PlayerConfig.xml"));
-            save(doc.SelectSingleNode("PlayerConfig"));
-            ManaData.PlayerDoc_ = doc;
-        }
         new GameObject("Main").AddComponent<Main>();
-        Until(() => Initializer.Complete && ManaCenter.Complete || Errors.Count > 0);
-        Assert.True(Errors.Count == 0, string.Join("\n", Errors));
+    }
+
+    /// <summary>Makes scene objects (a name, then the components of that object) under one root and hands them to ManaReso.TraDic.</summary>
+    public static Transform Objects(params object[] spec)
+    {
+        var root = new GameObject("SceneRoot" + Guid.NewGuid().ToString("N")).transform;
+        GameObject current = null;
+        foreach (var item in spec)
+        {
+            if (item is string name) { current = new GameObject(name); current.transform.SetParent(root, false); }
+            else current.AddComponent((Type)item);
+        }
+        foreach (Transform child in root) Auxiliary.CompileDic(child, ManaReso.TraDic);
+        return root;
+    }
+
+    /// <summary>Makes a prefab: the placeholder asset of that name from a bundle, with the children and components given as
+    /// in Objects (types before the first name go on the prefab's root; "A/B" is B under A), and hands it to ManaReso.ObjDic, where Load finds it.</summary>
+    public static GameObject Prefab(string name, params object[] spec)
+    {
+        var prefab = AssetBundle.LoadFromFile(Path.GetTempPath()).LoadAsset<GameObject>(name);
+        GameObject current = prefab;
+        foreach (var item in spec)
+        {
+            if (item is string child)
+            {
+                int slash = child.LastIndexOf('/');
+                current = new GameObject(child.Substring(slash + 1));
+                current.transform.SetParent(slash < 0 ? prefab.transform : prefab.transform.Find(child.Substring(0, slash)), false);
+            }
+            else current.AddComponent((Type)item);
+        }
+        ManaReso.ObjDic[name] = prefab;
+        return prefab;
     }
 
     static Type TypeOf(string name) =>
