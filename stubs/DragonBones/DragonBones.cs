@@ -1,7 +1,7 @@
 // Stand-in for the DragonBones runtime (DragonBones), a skeletal-animation renderer: it builds an armature as a
 // GameObject of its name with a child object for each slot that its data ({"armature":[{"name":..,"slot":[{"name":..}]}]})
-// lists, puts a child armature in its slot's place when set on a slot, and answers Play with the "start" event of
-// the animation. Nothing is drawn. (It declares no Transform.)
+// lists, puts a child armature in its slot's place when set on a slot (the child armature's parent is then that
+// slot), and answers Play with the "start" event of the animation. Nothing is drawn. (It declares no Transform.)
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -44,9 +44,11 @@ namespace DragonBones
                 Transform parent = owner.display.transform;
                 int index = display != null ? display.GetSiblingIndex() : parent.childCount;
                 if (display != null) Object.Destroy(display.gameObject);
+                if (childArmature_ != null) childArmature_.parent = null;
                 childArmature_ = value;
                 display = value?.display.transform;
                 if (value == null) return;
+                value.parent = this;
                 display.SetParent(parent, false);
                 display.SetSiblingIndex(index);
             }
@@ -59,6 +61,7 @@ namespace DragonBones
         readonly Dictionary<string, Slot> slots = new Dictionary<string, Slot>();
         public string name;
         public UnityArmatureComponent display;
+        public Slot parent { get; internal set; }
         public Animation animation => display.anim;
         public Slot GetSlot(string name)
         {
