@@ -236,7 +236,7 @@ public class Player : Regist, IPointerClickHandler
     {
         int index1 = EyeList.IndexOf(Eye);
         Eye = EyeList.Prev(index1);
-        ChangeClose(EyeUac, Eye);
+        ChangeClose(ref EyeUac, Eye);
         ResetDepth();
     }
 
@@ -244,7 +244,7 @@ public class Player : Regist, IPointerClickHandler
     {
         int index1 = TopList.IndexOf(Top);
         Top = TopList.Prev(index1);
-        ChangeClose(TopUac, Top);
+        ChangeClose(ref TopUac, Top);
         ResetDepth();
     }
 
@@ -252,8 +252,8 @@ public class Player : Regist, IPointerClickHandler
     {
         int index1 = ShoeList.IndexOf(Shoe);
         Shoe = ShoeList.Prev(index1);
-        ChangeClose(LeftShoeUac, Shoe);
-        ChangeClose(RightShoeUac, Shoe);
+        ChangeClose(ref LeftShoeUac, Shoe);
+        ChangeClose(ref RightShoeUac, Shoe);
         ResetDepth();
     }
 
@@ -261,7 +261,7 @@ public class Player : Regist, IPointerClickHandler
     {
         int index1 = HeadList.IndexOf(Head);
         Head = HeadList.Prev(index1);
-        ChangeClose(HeadUac, Head);
+        ChangeClose(ref HeadUac, Head);
         ResetDepth();
     }
 
@@ -269,7 +269,7 @@ public class Player : Regist, IPointerClickHandler
     {
         int index1 = DressList.IndexOf(Dress);
         Dress = DressList.Prev(index1);
-        ChangeClose(DressUac, Dress);
+        ChangeClose(ref DressUac, Dress);
         ResetDepth();
     }
 
@@ -277,14 +277,14 @@ public class Player : Regist, IPointerClickHandler
     {
         int index1 = MouseList.IndexOf(Mouse);
         Mouse = MouseList.Prev(index1);
-        ChangeClose(MouseUac, Mouse);
+        ChangeClose(ref MouseUac, Mouse);
         ResetDepth();
     }
     public void PrevHeadWear()
     {
         int index1 = HeadWearList.IndexOf(HeadWear);
         HeadWear = HeadWearList.Prev(index1);
-        ChangeClose(HeadWearUac, HeadWear);
+        ChangeClose(ref HeadWearUac, HeadWear);
         ResetDepth();
     }
 
@@ -292,7 +292,7 @@ public class Player : Regist, IPointerClickHandler
     {
         int index1 = EyeList.IndexOf(Eye);
         Eye = EyeList.Next(index1);
-        ChangeClose(EyeUac, Eye);
+        ChangeClose(ref EyeUac, Eye);
         ResetDepth();
     }
 
@@ -300,7 +300,7 @@ public class Player : Regist, IPointerClickHandler
     {
         int index1 = TopList.IndexOf(Top);
         Top = TopList.Next(index1);
-        ChangeClose(TopUac, Top);
+        ChangeClose(ref TopUac, Top);
         ResetDepth();
     }
 
@@ -308,8 +308,8 @@ public class Player : Regist, IPointerClickHandler
     {
         int index1 = ShoeList.IndexOf(Shoe);
         Shoe = ShoeList.Next(index1);
-        ChangeClose(LeftShoeUac, Shoe);
-        ChangeClose(RightShoeUac, Shoe);
+        ChangeClose(ref LeftShoeUac, Shoe);
+        ChangeClose(ref RightShoeUac, Shoe);
         ResetDepth();
     }
 
@@ -317,7 +317,7 @@ public class Player : Regist, IPointerClickHandler
     {
         int index1 = HeadList.IndexOf(Head);
         Head = HeadList.Next(index1);
-        ChangeClose(HeadUac, Head);
+        ChangeClose(ref HeadUac, Head);
         ResetDepth();
     }
 
@@ -325,7 +325,7 @@ public class Player : Regist, IPointerClickHandler
     {
         int index1 = DressList.IndexOf(Dress);
         Dress = DressList.Next(index1);
-        ChangeClose(DressUac, Dress);
+        ChangeClose(ref DressUac, Dress);
         ResetDepth();
     }
 
@@ -333,14 +333,14 @@ public class Player : Regist, IPointerClickHandler
     {
         int index1 = MouseList.IndexOf(Mouse);
         Mouse = MouseList.Next(index1);
-        ChangeClose(MouseUac, Mouse);
+        ChangeClose(ref MouseUac, Mouse);
         ResetDepth();
     }
     public void NextHeadWear()
     {
         int index1 = HeadWearList.IndexOf(HeadWear);
         HeadWear = HeadWearList.Next(index1);
-        ChangeClose(HeadWearUac, HeadWear);
+        ChangeClose(ref HeadWearUac, HeadWear);
         ResetDepth();
     }
 
@@ -366,8 +366,12 @@ public class Player : Regist, IPointerClickHandler
 
     }
 
-    public void ChangeClose(DragonBones.UnityArmatureComponent uac, string armatureName)
+    public void ChangeClose(ref DragonBones.UnityArmatureComponent uac, string armatureName)
     {
+        int index = uac.transform.GetSiblingIndex();
+        uac.armature.parent.childArmature = DragonBones.UnityFactory.factory.BuildArmature(armatureName);
+        // found by its place in the armature, as the right shoe is in Build: both shoes carry the same name
+        uac = transform.FindChild("Armature").GetChild(index).GetComponent<DragonBones.UnityArmatureComponent>();
     }
 
     #endregion
