@@ -62,6 +62,23 @@ public class PlayerTests : IDisposable
     }
 
     [Fact]
+    public void TheClosetButtonsPutTheNextTopAndShoesInTheirSlotsAtTheirDepthsAndPrevTopTakesTheTopBack()
+    {
+        Start(save => save["Player"].Attributes[0].Value = "PlayerBrown");
+        Player player = ManaPlayer.Player;
+        player.NextTop();
+        player.NextShoe();
+        Assert.Equal(new[] { "上衣3", "裙子2", "鞋子3", "鞋子3" }, Armature(player).Skip(9));
+        Assert.Equal(new[] { ("上衣3", 9, -0.003f), ("鞋子3", 11, -0.001f), ("鞋子3", 12, -0.001f) },
+            new[] { player.TopUac, player.LeftShoeUac, player.RightShoeUac }.Select(uac => (uac.name, uac.transform.GetSiblingIndex(), uac.transform.localPosition.z)));
+
+        player.PrevTop();
+        Assert.Equal(("上衣2", 9, -0.003f), (player.TopUac.name, player.TopUac.transform.GetSiblingIndex(), player.TopUac.transform.localPosition.z));
+        Game.Click(player.gameObject);
+        Assert.Equal(("newAnimation1", "眼睛表情1"), (player.UAC.anim.lastAnimationName, Armature(player)[6]));
+    }
+
+    [Fact]
     public void TutorialA_PutsTheThreeCharactersSideBySideEachInItsOwnOutfit()
     {
         Game.StartGame(scene: () => { for (int i = 1; i <= 3; i++) ManaReso.Get("PlayerPos" + i).position = new Vector3(3 * i - 6, 1, 0); });
