@@ -97,6 +97,29 @@ public class ShopTests
         Assert.Empty(Game.Errors);
     }
 
+    [Fact]
+    public void SkillsEndedAfterTheLastOfflineCycleCountForEachCycleAndComeBackCooling()
+    {
+        Start(save =>
+        {
+            Quit(save, 121);
+            Garden(save, 2);
+            Use(save, "Skill1", 120.5f);
+            var breeze = Item(save, "Skill3");
+            breeze["ItemStatus"].Value = "Upgrade";
+            breeze["Level"].Value = "20";
+            breeze["BarStatus"].Value = "Use";
+            breeze["UseTimer"].Value = "120.5";
+        });
+
+        // 12 cycles (10 s to 120 s), each with Sunshine and Spring Breeze 20: 22.5 * (1.9 + 2.9) coins, halved
+        Assert.Equal(648, ManaCenter.Coin);
+        Game.Frames(1);
+        Assert.Equal(SkillStatus.Cool, ManaCenter.SkillDic["Skill1"].ItemStatus);
+        Assert.Equal(SkillStatus.Cool, ((BigSkill)ManaCenter.SkillDic["Skill3"]).BarStatus);
+        Assert.Equal(0.9f, ManaCenter.SkillPlus, 4);
+    }
+
     [Theory]
     [InlineData(100, 2, "0")]           // two minutes or less away is no time away
     [InlineData(40000, 2, "41040")]     // MaxTime 28800 s: 2880 cycles of 28.5 coins, halved

@@ -363,7 +363,7 @@ public class Skill : SkillRoot
         if (ItemStatus_ == SkillStatus.Use)
         {
             UseA();
-            if (UseTimer < elapse)
+            if (UseTimer < ManaCenter.CircleTimer + (useList.Count - 1) * ManaCenter.CircleTime)
             {
                 if (useList.Count > 0)
                 {

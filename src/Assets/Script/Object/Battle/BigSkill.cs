@@ -255,7 +255,7 @@ public class BigSkill : Skill
         {
             UseA();
 
-            if (UseTimer < elapse)
+            if (UseTimer < ManaCenter.CircleTimer + (useList.Count - 1) * ManaCenter.CircleTime)
             {
                 if (useList.Count > 0)
                 {
