@@ -58,7 +58,9 @@ public class ShopTests
     {
         Start(save => { Set(save, "Coin", "12345"); Set(save, "Diamond", "1500000"); Garden(save, 2); Use(save, "Skill1", 30); });
 
-        Game.Frames(1);  // the login starts a cycle at once
+        Game.Frames(1);
+        Assert.Equal(12345, ManaCenter.Coin, 3);  // the login keeps the time to the next cycle
+        Game.Until(() => ManaCenter.Coin > 12345);
         // 0.75 visitors a second, +50% by Sunshine, 2 coins each, for 10 s, +90%; 60 * 0.75 * 1.5 visitors a minute
         Assert.Equal(12345 + 42.75, ManaCenter.Coin, 3);
         Assert.Equal("+42", Text("C_IncomeLab"));
@@ -72,6 +74,17 @@ public class ShopTests
         Assert.Equal(12345 + 42.75, ManaCenter.Coin, 3);
         Engine.Run(0.4f, 0.2f);
         Assert.Equal(12345 + 2 * 42.75, ManaCenter.Coin, 3);
+
+        // 121 s away, the clock held while the login answers: the offline cycles keep the rhythm, the next comes 8 to 9 s after the return
+        Engine.Pause(true);
+        Quit(ManaData.PlayerNode, 121);
+        Engine.Pause(false);
+        for (int i = 0; i < 1000 && ManaCenter.LoginLock; i++) { Engine.Frame(0); System.Threading.Thread.Sleep(5); }
+        double coin = ManaCenter.Coin;
+        Engine.Run(5, 0.2f);
+        Assert.Equal(coin, ManaCenter.Coin, 3);
+        Engine.Run(4, 0.2f);
+        Assert.Equal(coin + 28.5, ManaCenter.Coin, 3);
         Assert.Empty(Game.Errors);
     }
 

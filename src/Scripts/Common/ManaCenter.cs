@@ -538,7 +538,7 @@ public class ManaCenter : Regist
             TotalPerson += NewPerson * CircleTime;
             newCoin += NewPerson * NewCoinPerson * CircleTime * (1 + SkillPlus);
         }
-        CircleTimer = (Elapse - CircleTimer) % CircleTime;
+        CircleTimer = CircleTime - (Elapse + CircleTime - CircleTimer) % CircleTime;
         for (int i = 0; i < TempCoolList.Count; i++)
         {
             TempCoolList[i].CoolTimer -= CircleTime - CircleTimer;
