@@ -133,6 +133,20 @@ public class ShopTests
         Assert.Equal(0.9f, ManaCenter.SkillPlus, 4);
     }
 
+    [Fact]
+    public void AReturnWithTheServerOutOfReachPaysNoOfflineIncomeAgain()
+    {
+        Start(save => { Quit(save, 1000); Garden(save, 2); });
+        Assert.Equal(1425, ManaCenter.Coin);  // 100 cycles of 28.5 coins, halved
+
+        Engine.Pause(true);
+        ManaServer.Url = "http://127.0.0.1:9/index.php/home/user/";
+        Engine.Pause(false);
+        for (int i = 0; i < 1000 && ManaCenter.LoginLock; i++) { Engine.Frame(0); System.Threading.Thread.Sleep(5); }
+        Assert.Equal(1425, ManaCenter.Coin);
+        Assert.Empty(Game.Errors);
+    }
+
     [Theory]
     [InlineData(100, 2, "0")]           // two minutes or less away is no time away
     [InlineData(40000, 2, "41040")]     // MaxTime 28800 s: 2880 cycles of 28.5 coins, halved

@@ -480,6 +480,7 @@ public class ManaCenter : Regist
     public static void RegistSkill()
     {
         OfflineLock = false;
+        Elapse = 0;
         if (ManaServer.Connect && ManaData.GetPlayerBool("QuitFlag"))
         {
             QuitTime = DateTime.Parse(ManaData.GetPlayerString("QuitTime"));
