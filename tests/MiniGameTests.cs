@@ -142,6 +142,23 @@ public class MiniGameTests
     }
 
     [Fact]
+    public void TheCoolDownEndsAfterItsSeconds()
+    {
+        Game.StartGame(save =>
+        {
+            save["TutorialA"].Attributes[0].Value = "0";
+            save["MiniTimer"].Attributes[0].Value = "60";
+        });
+        float left = ManaCenter.MiniTimer;
+
+        Engine.Run(left - 1, 0.5f);
+        Assert.False(ManaCenter.MiniLock);
+        Engine.Run(2, 0.5f);
+        Assert.True(ManaCenter.MiniLock);  // the cool-down is over: the stars stop, the mini game waits
+        Assert.Empty(Game.Errors);
+    }
+
+    [Fact]
     public void TheStarsFollowTheStandardScores()
     {
         Enter(4);

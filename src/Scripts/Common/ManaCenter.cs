@@ -265,7 +265,6 @@ public class ManaCenter : Regist
             return;
         SkillThread();
         MiniThread();
-        MiniThread();
         SaveThread();
         CircleThread();
     }
