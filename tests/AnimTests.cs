@@ -254,6 +254,19 @@ public class AnimTests
     }
 
     [Fact]
+    public void Move2DLocalKeepsItsLocalDepth()
+    {
+        var flower = new GameObject("Flower").transform;
+        flower.position = new Vector3(0, 0, 0.5f);
+        var badge = new GameObject("GoldBk").transform;
+        badge.SetParent(flower, false);
+        badge.localPosition = new Vector3(0, 2.5f, -0.2f);
+        badge.MoveOffset2D(new Vector3(0, .5f, 0), 1, true, Curve.EaseOutQuad);
+        Game.Frames(60);
+        Assert.Equal(new Vector3(0, 3, -0.2f), badge.localPosition);
+    }
+
+    [Fact]
     public void Move3DGoesToItsDestinationOrByItsOffset()
     {
         var tra = new GameObject("Elf").transform;

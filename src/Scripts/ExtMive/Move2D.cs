@@ -108,7 +108,6 @@ public class Move2D : MoveRoot
 	{
 		Timer = 0;
 		InDestination = false;
-		destination.z = Target.position.z;
 		Local = local;
 		if (Local)
 		{
