@@ -126,6 +126,7 @@ public class GardenTests
         {
             Game.Click("Ea_Unlock");
             Assert.Equal(slot < 7 ? 2 : slot < 16 ? 3 : 4, ManaGarden.Page);
+            Assert.Equal(slot + "/" + ManaGarden.SlotList.Count, ManaReso.Get<Text>("G_CollectLab2").text);
         }
         Assert.Equal(36, ManaGarden.SlotList.Count);
         Assert.Equal(-19.2f * 3, Garden.PagePos[3].x, 3);

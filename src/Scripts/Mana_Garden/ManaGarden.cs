@@ -211,6 +211,7 @@ public class ManaGarden : Regist
                 SlotList[i].Lock = true;
                 SlotList[i].Available = true;
                 if (Slot % 9 == 7 && (Slot / 9 + 2) >= Page) { CreatePage(); }
+                Slot = Slot;
                 return;
             }
         }
