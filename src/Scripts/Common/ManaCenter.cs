@@ -265,7 +265,6 @@ public class ManaCenter : Regist
             return;
         SkillThread();
         MiniThread();
-        MiniThread();
         SaveThread();
         CircleThread();
     }
@@ -480,6 +479,7 @@ public class ManaCenter : Regist
     public static void RegistSkill()
     {
         OfflineLock = false;
+        Elapse = 0;
         if (ManaServer.Connect && ManaData.GetPlayerBool("QuitFlag"))
         {
             QuitTime = DateTime.Parse(ManaData.GetPlayerString("QuitTime"));
@@ -538,7 +538,7 @@ public class ManaCenter : Regist
             TotalPerson += NewPerson * CircleTime;
             newCoin += NewPerson * NewCoinPerson * CircleTime * (1 + SkillPlus);
         }
-        CircleTimer = (Elapse - CircleTimer) % CircleTime;
+        CircleTimer = CircleTime - (Elapse + CircleTime - CircleTimer) % CircleTime;
         for (int i = 0; i < TempCoolList.Count; i++)
         {
             TempCoolList[i].CoolTimer -= CircleTime - CircleTimer;
