@@ -34,7 +34,13 @@ public class ShopTests
     static void Quit(XmlNode save, int secondsAgo)
     {
         Set(save, "QuitFlag", "1");
-        Set(save, "QuitTime", (DateTime.Now + Scene.Server.ClockOffset).AddSeconds(-secondsAgo).ToString("yyyy-MM-dd HH:mm:ss"));
+        Set(save, "QuitTime", DateTime.Now.AddSeconds(-secondsAgo).ToString("yyyy-MM-dd HH:mm:ss"));
+    }
+
+    /// <summary>Runs frames with the clock held until the login of a return has answered.</summary>
+    static void AwaitLogin()
+    {
+        for (int i = 0; i < 1000 && ManaCenter.LoginLock; i++) { Engine.Frame(0); System.Threading.Thread.Sleep(5); }
     }
 
     static void Click(string item) => Game.Click(ManaCenter.SkillDic[item].ItemBtn.gameObject);
@@ -77,7 +83,7 @@ public class ShopTests
         Engine.Pause(true);
         Quit(ManaData.PlayerNode, 121);
         Engine.Pause(false);
-        for (int i = 0; i < 1000 && ManaCenter.LoginLock; i++) { Engine.Frame(0); System.Threading.Thread.Sleep(5); }
+        AwaitLogin();
         double coin = ManaCenter.Coin;
         Engine.Run(5, 0.2f);
         Assert.Equal(coin, ManaCenter.Coin, 3);
@@ -140,7 +146,7 @@ public class ShopTests
         Engine.Pause(true);
         ManaServer.Url = "http://127.0.0.1:9/index.php/home/user/";
         Engine.Pause(false);
-        for (int i = 0; i < 1000 && ManaCenter.LoginLock; i++) { Engine.Frame(0); System.Threading.Thread.Sleep(5); }
+        AwaitLogin();
         Assert.Equal(1425, ManaCenter.Coin);
         Assert.Empty(Game.Errors);
     }

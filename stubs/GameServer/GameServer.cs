@@ -24,9 +24,6 @@ public class GameServer : IDisposable
     /// <summary>The base of the four addresses, e.g. http://127.0.0.1:5123/index.php/home/user/</summary>
     public string Url { get; }
 
-    /// <summary>Added to the server's clock; a setting, so that a test can move the day on.</summary>
-    public TimeSpan ClockOffset;
-
     public GameServer(int port = 0)
     {
         if (port == 0)
@@ -74,7 +71,7 @@ public class GameServer : IDisposable
             {
                 if (!players.TryGetValue(device, out string id)) players[device] = id = (++nextId).ToString();
                 answer["c"] = 1;
-                answer["time"] = (DateTimeOffset.Now + ClockOffset).ToUnixTimeSeconds();
+                answer["time"] = DateTimeOffset.Now.ToUnixTimeSeconds();
                 answer["o"] = id;
             }
             else if (request == "save" && form.TryGetValue("u", out string player) && form.TryGetValue("l", out string save))
