@@ -59,6 +59,7 @@ public static class Game
             ManaData.PlayerDoc_ = doc;
         }
         Scene.Start();
+        Until(() => ManaServer.Complete, deltaTime: 0);   // the login's answer takes no game time, so the game's clocks start alike
         Until(() => Initializer.Complete && ManaCenter.Complete || Errors.Count > 0);
         Assert.True(Errors.Count == 0, string.Join("\n", Errors));
     }
@@ -70,14 +71,14 @@ public static class Game
         Until(() => Bundle.Complete);
     }
 
-    /// <summary>Runs frames, in real time, until the condition holds (a server's answer, say).</summary>
-    public static void Until(Func<bool> condition, float seconds = 10)
+    /// <summary>Runs frames (of deltaTime: 0 holds the game's clock), in real time, until the condition holds (a server's answer, say).</summary>
+    public static void Until(Func<bool> condition, float seconds = 10, float deltaTime = 0.02f)
     {
         var clock = System.Diagnostics.Stopwatch.StartNew();
         while (!condition())
         {
             if (clock.Elapsed.TotalSeconds > seconds) throw new TimeoutException();
-            Engine.Frame();
+            Engine.Frame(deltaTime);
             System.Threading.Thread.Sleep(1);
         }
     }

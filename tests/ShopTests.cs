@@ -37,12 +37,6 @@ public class ShopTests
         Set(save, "QuitTime", DateTime.Now.AddSeconds(-secondsAgo).ToString("yyyy-MM-dd HH:mm:ss"));
     }
 
-    /// <summary>Runs frames with the clock held until the login of a return has answered.</summary>
-    static void AwaitLogin()
-    {
-        for (int i = 0; i < 1000 && ManaCenter.LoginLock; i++) { Engine.Frame(0); System.Threading.Thread.Sleep(5); }
-    }
-
     static void Click(string item) => Game.Click(ManaCenter.SkillDic[item].ItemBtn.gameObject);
 
     static string Text(string name) => ManaReso.Get<Text>(name).text;
@@ -83,7 +77,7 @@ public class ShopTests
         Engine.Pause(true);
         Quit(ManaData.PlayerNode, 121);
         Engine.Pause(false);
-        AwaitLogin();
+        Game.Until(() => !ManaCenter.LoginLock, deltaTime: 0);
         double coin = ManaCenter.Coin;
         Engine.Run(5, 0.2f);
         Assert.Equal(coin, ManaCenter.Coin, 3);
@@ -146,7 +140,7 @@ public class ShopTests
         Engine.Pause(true);
         ManaServer.Url = "http://127.0.0.1:9/index.php/home/user/";
         Engine.Pause(false);
-        AwaitLogin();
+        Game.Until(() => !ManaCenter.LoginLock, deltaTime: 0);
         Assert.Equal(1425, ManaCenter.Coin);
         Assert.Empty(Game.Errors);
     }
@@ -287,10 +281,9 @@ public class ShopTests
         Assert.Equal(SkillStatus.Buy, breeze.BarStatus);
         ManaServer.Url = Scene.Server.Url;
         Game.Click("Fg_Btn");
-        Game.Until(() => ManaServer.Connect_);
+        Game.Until(() => Text("Fg_Lab") == Language.GetStr("UI", "Fg_Lab2"));   // the reconnect's own login answered
         Game.Frames(10);
         Assert.Equal(0, Alpha("Fg_Reconnect"));
-        Assert.Equal(Language.GetStr("UI", "Fg_Lab2"), Text("Fg_Lab"));
 
         Game.Click("F_SkillBk11");
         Assert.Equal(SkillStatus.Use, breeze.BarStatus);
