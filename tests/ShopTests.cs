@@ -208,7 +208,7 @@ public class ShopTests
     [Fact]
     public void TutorialPaysTheGardenForThePlayer()
     {
-        Game.StartGame(save => { Set(save, "TutorialIndexA", "6"); });
+        Game.StartGame(save => Set(save, "TutorialIndexA", "6"));
 
         Game.Click("C_Manage");
         Game.Frames(30);
@@ -274,7 +274,7 @@ public class ShopTests
 
         // the connection drops: the login of every 10 s fails, and the bar's button asks to reconnect
         ManaServer.Url = "http://127.0.0.1:9/index.php/home/user/";
-        for (int i = 0; i < 200 && ManaServer.Connect_; i++) { Engine.Frame(0.5f); System.Threading.Thread.Sleep(5); }
+        Game.Until(() => !ManaServer.Connect_, deltaTime: 0.5f);
         Game.Click("F_SkillBk11");
         Game.Frames(10);
         Assert.Equal(1, Alpha("Fg_Reconnect"));
