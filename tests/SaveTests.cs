@@ -157,6 +157,8 @@ public class SaveTests
             Game.Until(() => ManaServer.ID == other);
             Assert.Equal(Language.GetStr("UI", "La_Lab0"), Bubble);
             Assert.True(ManaCenter.SaveLock);
+            Engine.Pause(true);    // to the background and back before the prompt is confirmed: the loaded save stays
+            Engine.Pause(false);
             Press("K_Confirm");
             Assert.True(Application.isQuitting);
 

@@ -748,8 +748,11 @@ public class ManaCenter : Regist
         {
             Background = true;
             ManaVisit.DataReverse();
-            ManaData.SavePlayerConfig();
-            ManaData.SaveXml();
+            if (!SaveLock)
+            {
+                ManaData.SavePlayerConfig();
+                ManaData.SaveXml();
+            }
         }
         else
         {
