@@ -439,7 +439,11 @@ public class BigSkill : Skill
             //重新应用升级后的技能效果。
             if (BarStatus == SkillStatus.Use)
             {
-                UseA();
+                ManaCenter.UseList.Add(this);
+                ManaCenter.SkillPlus += NewPlus;
+                ManaCenter.SkillPerson += NewPerson;
+                ManaCenter.SkillPersonBuff += NewPersonBuff;
+                ManaCenter.SkillCoinPerson += NewCoinPerson;
             }
         }, true);
     }
