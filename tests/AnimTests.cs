@@ -152,6 +152,31 @@ public class AnimTests
         Assert.Empty(Game.Errors);
     }
 
+    [Fact]
+    public void AConsecutiveStreamScaleTurnsBackInAnyPhaseAndRunsBackThroughEach()
+    {
+        var lab = new GameObject("PrepareLab").transform;
+        ManaAnim.CreateStreamScale(lab, new List<float> { 0.1f }, new List<float> { 0.2f, 0.2f },
+            new List<Vector3> { Vector3.zero, Vector3.one, Vector3.one * 2 }, true, true, Curve.Linear).InOrigin = true;
+
+        lab.StreamForScale(); Game.Frames(5);
+        float mid = lab.localScale.x;
+        ManaAnim.StreamBacScale(lab); Game.Frames(1);      // back from the first phase: towards the origin
+        Assert.InRange(lab.localScale.x, mid - 0.15f, mid - 0.05f);
+        Game.Frames(2);
+        float back = lab.localScale.x;
+        lab.StreamForScale(); Game.Frames(1);              // forward again from the last phase back
+        Assert.InRange(lab.localScale.x, back + 0.05f, back + 0.15f);
+        Game.Frames(40);
+        Assert.Equal(Vector3.one * 2, lab.localScale);
+
+        ManaAnim.StreamBacScale(lab); Game.Frames(17);     // back through the first phase and its delay, into the second
+        Assert.InRange(lab.localScale.x, 0.75f, 0.95f);
+        Game.Frames(20);
+        Assert.Equal(Vector3.zero, lab.localScale);
+        Assert.Empty(Game.Errors);
+    }
+
     [Theory]
     [InlineData(Curve.Linear, 0.5f)]
     [InlineData(Curve.EaseOutQuad, 0.75f)]

@@ -245,7 +245,7 @@ public class StreamScale : StreamRoot
         {
             InBackward = false;
 
-            Phase = TotPhase - Phase;
+            Phase = TotPhase - Phase + (Consecutive ? 1 : 0);
 
             if (Consecutive)
             {
@@ -319,12 +319,12 @@ public class StreamScale : StreamRoot
         {
             InForward = false;
 
-            Phase = TotPhase - Phase;
+            Phase = TotPhase - Phase + (Consecutive ? 1 : 0);
 
             if (Consecutive)
             {
-                TempDest = DestList.Last(Phase - 1);
-                TempOrigin = DestList.Last(Phase);
+                TempDest = DestList.Last(Phase);
+                TempOrigin = DestList.Last(Phase - 1);
                 TempDuration = DurationList.Last(Phase - 1);
 
                 TempDelta = TempDest - TempOrigin;
@@ -524,8 +524,8 @@ public class StreamScale : StreamRoot
 
                 if (Consecutive)
                 {
-                    TempDest = DestList.Last(Phase - 1);
-                    TempOrigin = DestList.Last(Phase);
+                    TempDest = DestList.Last(Phase);
+                    TempOrigin = DestList.Last(Phase - 1);
                     TempDuration = DurationList.Last(Phase - 1);
 
                     TempDelta = TempDest - TempOrigin;
