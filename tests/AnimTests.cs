@@ -237,6 +237,9 @@ public class AnimTests
         Assert.Equal(held, cg.alpha);
         tween.Resume(); Game.Frames(5);
         Assert.Equal(held + 0.2f, cg.alpha, 3);
+        tween.Pause();
+        cg.TweenForCG(); Game.Frames(5);   // started again while held: it goes on
+        Assert.Equal(held + 0.4f, cg.alpha, 3);
     }
 
     [Fact]

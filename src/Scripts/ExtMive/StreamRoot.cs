@@ -21,7 +21,7 @@ public abstract class StreamRoot : TweenRoot
 
 	public override bool StartForward ()
 	{
-		InPause = false;
+		Resume();
 		if (InForward || AtDestination)
 		{
 			return true;
@@ -48,7 +48,7 @@ public abstract class StreamRoot : TweenRoot
 
 	public override bool StartBackward ()
 	{
-		InPause = false;
+		Resume();
 		if (InBackward || AtOrigin)
 		{
 			return true;

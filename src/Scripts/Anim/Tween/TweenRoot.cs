@@ -112,7 +112,7 @@ public abstract class TweenRoot : MoveRoot
 
     public virtual bool StartForward()
     {
-        InPause = false;
+        Resume();
         if (InForward || InDestination) return true;
         Timer = 0;
         InForward = true;
@@ -128,7 +128,7 @@ public abstract class TweenRoot : MoveRoot
     }
     public virtual bool StartBackward()
     {
-        InPause = false;
+        Resume();
         if (InBackward || InOrigin) return true;
         Timer = 0;
         InBackward = true;
