@@ -162,6 +162,21 @@ public class GardenTests
     }
 
     [Fact]
+    public void AReloadTakesBackEveryPlantedFlower()
+    {
+        Start();
+        Game.Click("Ea_Unlock");
+        Item(3).onClick.Invoke();
+        Item(5).onClick.Invoke();
+        var flowers = ManaGarden.PlantList.Select(s => s.Flower).ToList();
+
+        ManaGarden.Reload();
+
+        Assert.All(flowers, f => Assert.True(ManaReso.Contains(f)));
+        Assert.Empty(Game.Errors);
+    }
+
+    [Fact]
     public void PlantingWithNoFreeSlotShowsTheNoValidSlotBubble()
     {
         Start();

@@ -132,7 +132,7 @@ public class ManaGarden : Regist
         }
         for (int i = 0; i < PlantList.Count; i++)
         {
-            PlantList[i].Retrieve();
+            PlantList[i--].Retrieve();
         }
         for (int i = 0; i < SlotList.Count; i++)
         {
