@@ -78,6 +78,8 @@ public class LanguageTests
             ManaLan.CurrentLan = lan;
             Assert.Equal((lan, value, shrunk, str), (lan, value, Auxiliary.ShrinkNumber(value), Auxiliary.ShrinkNumberStr(value)));
         }
+        ManaLan.CurrentLan = Lan.English;
+        Assert.Equal(("1.23K", "1.2K"), (Auxiliary.ShrinkNumberStr(1234, 2), Auxiliary.ShrinkNumberStr(1200, 2)));   // two places, or those there are
         foreach (var (lan, top) in new[] { (Lan.English, 1e15), (Lan.ChineseSimplified, 1e16), (Lan.ChineseTraditional, 1e16) })
         {
             ManaLan.CurrentLan = lan;

@@ -347,7 +347,7 @@ public class Auxiliary : Regist {
         if (accuray == 0) {
             return str.Substring(0, pos);
         } else {
-            return str.Substring(0, pos + accuray + 1);
+            return str.Substring(0, Math.Min(pos + accuray + 1, str.Length));
         }
     }
 
