@@ -103,6 +103,20 @@ public class SaveTests
     }
 
     [Fact]
+    public void ARequestsQueryKeepsEachValueWhole()
+    {
+        var data = new URLRequestData();
+        data.Add("u", "a b&c=d 花");
+        data.Add("l", 1);
+        var encrypted = new URLRequestData(true);
+        encrypted.Add("u", "x1");   // its cipher text holds a +
+
+        var query = System.Web.HttpUtility.ParseQueryString(data.GetDataString());
+        Assert.Equal(("a b&c=d 花", "1"), (query["u"], query["l"]));
+        Assert.Equal(DecryptionUtil.Encryption("{\"u\":\"x1\"}"), System.Web.HttpUtility.ParseQueryString(encrypted.GetDataString())["v"]);
+    }
+
+    [Fact]
     public void ResetOnTheDebugPanelBringsBackTheDefaultSave()
     {
         Start();

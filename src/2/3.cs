@@ -37,7 +37,7 @@ public class URLRequestData
                 jsonData[keyValuePair.Key] = keyValuePair.Value.ToString();
             }
 
-            result = "v=" + DecryptionUtil.Encryption(jsonData.ToJson());
+            result = "v=" + System.Uri.EscapeDataString(DecryptionUtil.Encryption(jsonData.ToJson()));
         }
         else
         {
@@ -46,7 +46,7 @@ public class URLRequestData
             {
                 KeyValuePair<string, object> keyValuePair = data[j];
                 text = text + "[" + keyValuePair.Key + " : " + keyValuePair.Value + "] ";
-                array[j] = keyValuePair.Key + "=" + keyValuePair.Value;
+                array[j] = keyValuePair.Key + "=" + System.Uri.EscapeDataString(keyValuePair.Value.ToString());
             }
 
             result = string.Join("&", array);
