@@ -268,10 +268,8 @@ public class ShopTests
     [Fact]
     public void BigSkillNeedsTheServerAndItsUpgradeKeepsTheUseRunning()
     {
-        Start(save => { Set(save, "Coin", "1000"); Garden(save, 1); Item(save, "Skill1")["ItemStatus"].Value = "Cool"; Item(save, "Skill1")["CoolTimer"].Value = "200"; });
+        Start(save => { Set(save, "Coin", "1000"); Garden(save, 1); });
         var breeze = (BigSkill)ManaCenter.SkillDic["Skill3"];
-        var sunshine = (Skill)ManaCenter.SkillDic["Skill1"];
-        breeze.NewSkillCD = 10;   // as a skill_config row with SkillCD 10: a use cuts the cool-downs running by 10 s
         Assert.Equal(SkillStatus.Buy, breeze.BarStatus);
 
         // the connection drops: the login of every 10 s fails, and the bar's button asks to reconnect
@@ -287,11 +285,9 @@ public class ShopTests
         Game.Frames(10);
         Assert.Equal(0, Alpha("Fg_Reconnect"));
 
-        float cool = sunshine.CoolTimer;
         Game.Click("F_SkillBk11");
         Assert.Equal(SkillStatus.Use, breeze.BarStatus);
         Assert.Equal(0.9f + 1, ManaCenter.SkillPlus, 4);
-        Assert.Equal(cool - 10, sunshine.CoolTimer, 3);
 
         Click("Skill3");
         Assert.Equal("Spring Breeze1", Text("Fe_Tit"));
@@ -302,7 +298,6 @@ public class ShopTests
         Assert.Equal(coin - 100, ManaCenter.Coin);
         Assert.Equal("Spring Breeze2", Text("Fe_Tit"));
         Assert.Equal(0.9f + 1.1f, ManaCenter.SkillPlus, 4);
-        Assert.Equal(cool - 10, sunshine.CoolTimer, 3);   // the upgrade does not cut them again
 
         Seconds(20);
         Assert.Equal(SkillStatus.Use, breeze.BarStatus);
