@@ -55,7 +55,7 @@ public class ManaServer : Regist
     {
         if (!ManaCenter.Complete && !Complete)
         {
-            Timer += UnityEngine.Time.fixedDeltaTime;
+            Timer += UnityEngine.Time.deltaTime;
 
             if (Timer >= 2)
             {
