@@ -147,7 +147,7 @@ using UnityEngine.UI;
     /// </summary>
     public static void Save<T>(T t, bool warn = false) where T : Component
     {
-      Save(t.gameObject);
+      Save(t.gameObject, warn);
     }
     /// <summary>
     /// 储存物体
@@ -754,7 +754,11 @@ using UnityEngine.UI;
     {
       while (true)
       {
-        if (AsyncInstantiateLock) yield return null;
+        if (AsyncInstantiateLock)
+        {
+          yield return null;
+          continue;
+        }
 
         if (!InstantiateList.Valid())
         {
