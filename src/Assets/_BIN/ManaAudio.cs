@@ -87,7 +87,7 @@ public class ManaAudio : Regist
 				};
 				tweenAudio.OnBackwardStart += () =>
 				{
-						if (Music) {
+						if (CoroMiniGame != null) {
 								StopCoroutine (CoroMiniGame);
 						}
 				};
@@ -102,7 +102,7 @@ public class ManaAudio : Regist
 				};
 				tweenAudio.OnBackwardStart += () =>
 				{
-						if (Music) {
+						if (CoroTheme != null) {
 								StopCoroutine (CoroTheme);
 						}
 				};
