@@ -188,7 +188,7 @@ public class ManaGarden : Regist
 
     public static void LockSlot()
     {
-        for (int i = 0; i < SlotList.Count; i++)
+        for (int i = SlotList.Count - 1; i >= 0; i--)
         {
             if (SlotList[i].Lock)
             {
