@@ -99,7 +99,7 @@ public class Auxiliary : Regist {
         var stream = new MemoryStream();
         var b = new BinaryFormatter();
         b.Serialize(stream, obj);
-        var bytes = stream.GetBuffer();
+        var bytes = stream.ToArray();
         stream.Dispose();
         return Auxiliary.MD5.ComputeHash(bytes);
     }
