@@ -41,9 +41,8 @@ public class ManaData
 				string filePath = Application.persistentDataPath + "/PlayerConfig.xml";
 				if (File.Exists(filePath))
 				{
-					StreamReader reader = new StreamReader(filePath);
-					Doc.LoadXml(reader.ReadToEnd());
-					reader.Close();
+					using (StreamReader reader = new StreamReader(filePath))
+						Doc.LoadXml(reader.ReadToEnd());
 					Auxiliary.DecryptXml(Doc);
 					var textAsset = ManaReso.Load<TextAsset>("PlayerConfig", Folder.Config);
 					DefaultDoc.LoadXml(textAsset.text);
@@ -51,9 +50,8 @@ public class ManaData
 					var node = Doc.SelectSingleNode("PlayerConfig").SelectSingleNode("Version");
 					if (node == null)
 					{
-						StreamWriter writer = new StreamWriter(Application.persistentDataPath + "/PlayerConfig.xml");
-						writer.Write(DefaultDoc.OuterXml);
-						writer.Close();
+						using (StreamWriter writer = new StreamWriter(Application.persistentDataPath + "/PlayerConfig.xml"))
+							writer.Write(DefaultDoc.OuterXml);
 						PlayerDoc_ = DefaultDoc;
 					}
 					else
@@ -116,9 +114,8 @@ public class ManaData
 			XmlDocument doc = new XmlDocument();
 			doc.LoadXml(PlayerDoc.OuterXml);
 			Auxiliary.EncryptXml(doc);
-			var sw = new StreamWriter(Application.persistentDataPath + "/PlayerConfig.xml");
-			sw.Write(doc.OuterXml);
-			sw.Close();
+			using (var sw = new StreamWriter(Application.persistentDataPath + "/PlayerConfig.xml"))
+				sw.Write(doc.OuterXml);
 		}
 	}
 	public static void RecoveXml(LitJson.JsonData jsonData)
