@@ -456,7 +456,7 @@ public class Skill : SkillRoot
                     float t = t_value % 1;
                     if (t > 0)
                     {
-                        sb.Append(t_value.ToString("0") + "+");
+                        sb.Append(Mathf.FloorToInt(t_value).ToString("0") + "+");
                     }
                     else
                     {
@@ -505,7 +505,7 @@ public class Skill : SkillRoot
                     float t = t_value % 1;
                     if (t > 0)
                     {
-                        sb.Append(t_value.ToString("0") + "+");
+                        sb.Append(Mathf.FloorToInt(t_value).ToString("0") + "+");
                     }
                     else
                     {

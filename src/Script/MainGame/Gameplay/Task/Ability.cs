@@ -390,7 +390,7 @@ public class Ability : SkillRoot {
                     UpgradeUnit(ref value, arr[i]);
                     float modulus = value % 1;
                     if (modulus > 0) {
-                        builder.Append(value.ToString("0") + "+");
+                        builder.Append(Mathf.FloorToInt(value).ToString("0") + "+");
                     }
                     else {
                         builder.Append(value.ToString("0"));
@@ -424,7 +424,7 @@ public class Ability : SkillRoot {
                     UpgradeUnit(ref value, arr[i]);
                     float modulus = value % 1;
                     if (modulus > 0) {
-                        builder.Append(value.ToString("0") + "+");
+                        builder.Append(Mathf.FloorToInt(value).ToString("0") + "+");
                     }
                     else {
                         builder.Append(value.ToString("0"));
