@@ -39,6 +39,7 @@ public class URLRequest : MonoBehaviour
         {
             Debuger.Log("Url error : " + www.error);
         }
+        www.Dispose();
         Destroy(gameObject);
         if (callback != null) callback(jsonData);
     }
