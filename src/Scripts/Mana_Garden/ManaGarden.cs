@@ -130,10 +130,7 @@ public class ManaGarden : Regist
         {
             ManaReso.Save(PageList[i]);
         }
-        for (int i = 0; i < PlantList.Count; i++)
-        {
-            PlantList[i--].Retrieve();
-        }
+        RetriveFlowerAll();
         for (int i = 0; i < SlotList.Count; i++)
         {
             SlotList[i].Lock = false;
