@@ -1,4 +1,4 @@
-// The mini game (issue 9): enter and countdown, mode A's operations, the gold and diamond drops, the award and the quit.
+// The mini game: enter and countdown, mode A's operations, the gold and diamond drops, the award and the quit.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

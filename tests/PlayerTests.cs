@@ -1,4 +1,4 @@
-// Issue 13: the player character (ManaPlayer, Player on the DragonBones stand-in) and the UI controls of UIModule
+// The player character (ManaPlayer, Player on the DragonBones stand-in) and the UI controls of UIModule
 // (TextPlus/ImagePlus, LightwallUI, PointsUI/UIPartical, HudTextPlus, ScrollRectPlus), and Effect back to its pool.
 using System;
 using System.Collections.Generic;

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 8: income, offline income, payments and the shop items, on the shipped data. A player past tutorial A has the 9 first
+// Income, offline income, payments and the shop items, on the shipped data. A player past tutorial A has the 9 first
 // flowers (+90% coin income); garden level n (Ability1) gives 0.5+0.25(n-1) visitors a second and n coins each.
 public class ShopTests
 {

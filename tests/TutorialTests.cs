@@ -1,4 +1,4 @@
-// The tutorials A and C, the highlight helpers, the dialogs and notices, Escape and the debug panel (issue 12).
+// The tutorials A and C, the highlight helpers, the dialogs and notices, Escape and the debug panel.
 using System;
 using System.Linq;
 using System.Xml;
