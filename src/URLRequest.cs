@@ -31,28 +31,17 @@ public class URLRequest : MonoBehaviour
         JsonData jsonData = new JsonData();
         if (string.IsNullOrEmpty(www.error))
         {
-            Debuger.Log("Url answer : " + www.text);
+            Debug.Log("Url answer : " + www.text);
             try { jsonData = JsonMapper.ToObject(www.text); }
-            catch (Exception e) { Debuger.Log("Url answer unreadable : " + e.Message); }
+            catch (Exception e) { Debug.Log("Url answer unreadable : " + e.Message); }
         }
         else
         {
-            Debuger.Log("Url error : " + www.error);
+            Debug.Log("Url error : " + www.error);
         }
         www.Dispose();
         Destroy(gameObject);
         if (callback != null) callback(jsonData);
-    }
-}
-
-/// <summary>
-/// 调试输出
-/// </summary>
-public static class Debuger
-{
-    public static void Log(string message)
-    {
-        Debug.Log(message);
     }
 }
 

@@ -52,14 +52,14 @@ public class URLRequestData
             result = string.Join("&", array);
         }
 
-        Debuger.Log("Url data : " + text);
+        Debug.Log("Url data : " + text);
         return result;
     }
 
     public WWWForm GetDataForm()
     {
         string text = string.Empty;
-        WWWForm wWWForm = new WWWForm();
+        WWWForm form = new WWWForm();
         if (encrypt)
         {
             JsonData jsonData = JsonMapper.ToObject("{}");
@@ -70,7 +70,7 @@ public class URLRequestData
                 jsonData[keyValuePair.Key] = keyValuePair.Value.ToString();
             }
 
-            wWWForm.AddField("v", DecryptionUtil.Encryption(jsonData.ToJson()));
+            form.AddField("v", DecryptionUtil.Encryption(jsonData.ToJson()));
         }
         else
         {
@@ -78,11 +78,11 @@ public class URLRequestData
             {
                 KeyValuePair<string, object> keyValuePair = data[j];
                 text = text + "[" + keyValuePair.Key + " : " + keyValuePair.Value + "] ";
-                wWWForm.AddField(keyValuePair.Key, keyValuePair.Value.ToString());
+                form.AddField(keyValuePair.Key, keyValuePair.Value.ToString());
             }
         }
 
-        Debuger.Log("Url data : " + text);
-        return wWWForm;
+        Debug.Log("Url data : " + text);
+        return form;
     }
 }
