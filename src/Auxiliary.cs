@@ -97,8 +97,8 @@ public class Auxiliary : Regist {
 
     static public byte[] GetMD5(object obj) {
         var stream = new MemoryStream();
-        var b = new BinaryFormatter();
-        b.Serialize(stream, obj);
+        var formatter = new BinaryFormatter();
+        formatter.Serialize(stream, obj);
         var bytes = stream.ToArray();
         stream.Dispose();
         return Auxiliary.MD5.ComputeHash(bytes);
@@ -135,9 +135,7 @@ public class Auxiliary : Regist {
     static public byte[] Encrypt(string str) {
         byte[] bytes = Encoding.UTF8.GetBytes(str);
 
-        var bytes2 = Des.CreateEncryptor().TransformFinalBlock(bytes, 0, bytes.Length);
-
-        return bytes2;
+        return Des.CreateEncryptor().TransformFinalBlock(bytes, 0, bytes.Length);
     }
 
     static public byte[] ToBytes(string str) {
@@ -154,9 +152,9 @@ public class Auxiliary : Regist {
     static public string Decrypt(string str) {
         byte[] bytes = ToBytes(str);
 
-        var bytes2 = Des.CreateDecryptor().TransformFinalBlock(bytes, 0, bytes.Length);
+        var decrypted = Des.CreateDecryptor().TransformFinalBlock(bytes, 0, bytes.Length);
 
-        return Encoding.UTF8.GetString(bytes2);
+        return Encoding.UTF8.GetString(decrypted);
     }
 
     static public string ToString(byte[] bytes) {
@@ -482,12 +480,12 @@ public class Auxiliary : Regist {
             return defaultValue;
         }
 
-        var str1 = str.Split(cah);
+        var parts = str.Split(cah);
 
         List<int> list = new List<int>();
 
-        for (int i = 0; i < str1.Length; i++) {
-            list.Add(int.Parse(str1[i]));
+        for (int i = 0; i < parts.Length; i++) {
+            list.Add(int.Parse(parts[i]));
         }
 
         return list;
@@ -498,12 +496,12 @@ public class Auxiliary : Regist {
             return defaultValue;
         }
 
-        var str1 = str.Split(cah);
+        var parts = str.Split(cah);
 
         List<string> list = new List<string>();
 
-        for (int i = 0; i < str1.Length; i++) {
-            list.Add(str1[i]);
+        for (int i = 0; i < parts.Length; i++) {
+            list.Add(parts[i]);
         }
 
         return list;
@@ -514,12 +512,12 @@ public class Auxiliary : Regist {
             return defaultValue;
         }
 
-        var str1 = str.Split(cah);
+        var parts = str.Split(cah);
 
         List<double> list = new List<double>();
 
-        for (int i = 0; i < str1.Length; i++) {
-            list.Add(double.Parse(str1[i]));
+        for (int i = 0; i < parts.Length; i++) {
+            list.Add(double.Parse(parts[i]));
         }
 
         return list;

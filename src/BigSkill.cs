@@ -265,9 +265,9 @@ public class BigSkill : Skill
                     }
                     else
                     {
-                        int time = 1 + Mathf.FloorToInt((UseTimer - ManaCenter.CircleTimer) / ManaCenter.CircleTime);
+                        int index = 1 + Mathf.FloorToInt((UseTimer - ManaCenter.CircleTimer) / ManaCenter.CircleTime);
 
-                        useList[time].UniqueAdd(this);
+                        useList[index].UniqueAdd(this);
                     }
                 }
             }

@@ -16,7 +16,7 @@ public static class ExtensionScrollRect {
         var layoutGroup = scrollRect.content.GetComponent<LayoutGroup>();
         // scrollRect
         var scrollTra = scrollRect.GetComponent<RectTransform>();
-        var scrollRect_ = scrollTra.rect;
+        var frameRect = scrollTra.rect;
         // item
         var itemTra = scrollRect.content.GetChild(index).GetComponent<RectTransform>();
         var itemRect = itemTra.rect;
@@ -25,7 +25,7 @@ public static class ExtensionScrollRect {
             // 内容
             var point = itemTra.position + new Vector3(0, itemRect.yMax);
             // 容器
-            var frame = scrollTra.position + new Vector3(0, scrollRect_.yMax - layoutGroup.padding.top);
+            var frame = scrollTra.position + new Vector3(0, frameRect.yMax - layoutGroup.padding.top);
             // 偏移
             var offset = frame - point;
             offset.x = 0;
@@ -34,7 +34,7 @@ public static class ExtensionScrollRect {
             // 内容
             var point = itemTra.position + new Vector3(0, itemRect.yMin);
             // 容器
-            var frame = scrollTra.position + new Vector3(0, scrollRect_.yMin + layoutGroup.padding.bottom);
+            var frame = scrollTra.position + new Vector3(0, frameRect.yMin + layoutGroup.padding.bottom);
             // 偏移
             var offset = frame - point;
             offset.x = 0;
@@ -43,7 +43,7 @@ public static class ExtensionScrollRect {
             // 内容
             var point = itemTra.position + new Vector3(itemRect.center.x, itemRect.center.y);
             // 容器
-            var frame = scrollTra.position + new Vector3(scrollRect_.center.x, scrollRect_.center.y);
+            var frame = scrollTra.position + new Vector3(frameRect.center.x, frameRect.center.y);
             // 偏移
             var offset = frame - point;
             offset.x = 0;
@@ -52,7 +52,7 @@ public static class ExtensionScrollRect {
             // 内容
             var point = itemTra.position + new Vector3(itemRect.xMin, 0);
             // 容器
-            var frame = scrollTra.position + new Vector3(scrollRect_.xMin + layoutGroup.padding.left, 0);
+            var frame = scrollTra.position + new Vector3(frameRect.xMin + layoutGroup.padding.left, 0);
             // 偏移
             var offset = frame - point;
             offset.y = 0;
@@ -61,7 +61,7 @@ public static class ExtensionScrollRect {
             // 内容
             var point = itemTra.position + new Vector3(itemRect.xMax, 0);
             // 容器
-            var frame = scrollTra.position + new Vector3(scrollRect_.xMax - layoutGroup.padding.right, 0);
+            var frame = scrollTra.position + new Vector3(frameRect.xMax - layoutGroup.padding.right, 0);
             // 偏移
             var offset = frame - point;
             offset.y = 0;
@@ -70,7 +70,7 @@ public static class ExtensionScrollRect {
             // 内容
             var point = itemTra.position + new Vector3(itemRect.center.x, itemRect.center.y);
             // 容器
-            var frame = scrollTra.position + new Vector3(scrollRect_.center.x, scrollRect_.center.y);
+            var frame = scrollTra.position + new Vector3(frameRect.center.x, frameRect.center.y);
             // 偏移
             var offset = frame - point;
             offset.y = 0;

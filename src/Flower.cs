@@ -259,9 +259,9 @@ public class Flower : Regist, IPointerClickHandler
         }
     }
 
-    public void GetElf(ObjType obj,float xMin = -.75f,float xMax = .75f,float yMin = 0,float yMax = .75f)
+    public void GetElf(ObjType elfType,float xMin = -.75f,float xMax = .75f,float yMin = 0,float yMax = .75f)
     {
-        ElfList.Add(ManaReso.GetElf(this, new Vector4(xMin, xMax, yMin, yMax), obj));
+        ElfList.Add(ManaReso.GetElf(this, new Vector4(xMin, xMax, yMin, yMax), elfType));
     }
 
     public void Retrieve()

@@ -128,8 +128,7 @@ public class ManaAudio : Regist
 		public static void PlayClip (Clip clip)
 		{
 				if (Audio) {
-						var AC = ClipDic [clip];
-						MusicClip.PlayOneShot (AC);
+						MusicClip.PlayOneShot (ClipDic [clip]);
 				}
 		}
 

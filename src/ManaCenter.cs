@@ -503,12 +503,12 @@ public class ManaCenter : Regist
         TempCoolList = new List<Skill>();
         if (Elapse > CircleTimer)
         {
-            int num = 1 + Mathf.FloorToInt((Elapse - CircleTimer) / CircleTime);
-            for (int i = 0; i < num; i++)
+            int circleAmt = 1 + Mathf.FloorToInt((Elapse - CircleTimer) / CircleTime);
+            for (int i = 0; i < circleAmt; i++)
             {
                 TempUseList.Add(new List<Skill>());
             }
-            ManaDebug.Log(string.Format("离线周期<color=red>{0}</color>", num));
+            ManaDebug.Log(string.Format("离线周期<color=red>{0}</color>", circleAmt));
         }
         var configs = ManaData.GetSkillList(null);
         for (int i = 0; i < configs.Count; i++)

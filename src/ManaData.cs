@@ -36,7 +36,7 @@ public class ManaData
 			if (PlayerDoc_ == null)
 			{
 				int Version = 0;
-				int id = 0;
+				int savedVersion = 0;
 				XmlDocument Doc = new XmlDocument();
 				string filePath = Application.persistentDataPath + "/PlayerConfig.xml";
 				if (File.Exists(filePath))
@@ -56,8 +56,8 @@ public class ManaData
 					}
 					else
 					{
-						id = int.Parse(node.Attributes[0].Value);
-						if (id < Version)
+						savedVersion = int.Parse(node.Attributes[0].Value);
+						if (savedVersion < Version)
 						{
 							PlayerDoc_ = DefaultDoc;
 						}

@@ -216,20 +216,20 @@ public class ManaGarden : Regist
 
     public static void CreatePage()
     {
-        Transform o = ManaReso.Get("Page", Folder.Scene, false, ManaReso.Get("GardenPage"), false, ObjType.Page);
+        Transform page = ManaReso.Get("Page", Folder.Scene, false, ManaReso.Get("GardenPage"), false, ObjType.Page);
         float sx = Page * 19.2f;
-        o.SetLX(sx);
+        page.SetLX(sx);
         Vector3 position = ManaReso.Get("GardenPage").position;
         position.x = -sx;
         Garden.PagePos.Add(position);
         for (int i = 0; i < 9; i++)
         {
-            Slot slot = o.GetChild(i).GetComponent<Slot>();
-            if (slot == null) { slot = o.GetChild(i).AddScript<Slot>(); }
+            Slot slot = page.GetChild(i).GetComponent<Slot>();
+            if (slot == null) { slot = page.GetChild(i).AddScript<Slot>(); }
             slot.Index = SlotList.Count;
             SlotList.Add(slot);
         }
-        PageList.Add(o);
+        PageList.Add(page);
     }
 
     public static void ShowFlowerCard(FlowerInfo flowerInfo)

@@ -365,12 +365,12 @@ using UnityEngine.UI;
       if (compile)
         Auxiliary.CompileDic(newTra, TraDic);
 
-      GameObject go2 = Load<GameObject>(goName, folder, objType);
+      GameObject prefab = Load<GameObject>(goName, folder, objType);
       newTra.SetParent(par);
       if (worldSpace)
-        newTra.position = go2.transform.position;
+        newTra.position = prefab.transform.position;
       else
-        newTra.localPosition = go2.transform.position;
+        newTra.localPosition = prefab.transform.position;
 
       if (type != null && newTra.GetComponent(type) == null)
         newTra.AddComponent(type);
@@ -522,7 +522,7 @@ using UnityEngine.UI;
     /// <summary>
     /// 加载精灵特效
     /// </summary>
-    public static Transform GetElf(Flower flower, Vector4 offset, ObjType obj)
+    public static Transform GetElf(Flower flower, Vector4 offset, ObjType objType)
     {
       Transform tra;
       Bounds bound = flower.FlowerIcon.bounds;
@@ -530,7 +530,7 @@ using UnityEngine.UI;
       Transform par = flower.transform;
 
       pos.z -= UnityEngine.Random.Range(0.001f, 0.1f);
-      tra = Get(obj.ToString(), Folder.Scene, false, par, pos, obj);
+      tra = Get(objType.ToString(), Folder.Scene, false, par, pos, objType);
       Elf elf = tra.GetChild(0).GetComponent<Elf>();
       if (elf == null)
         elf = tra.GetChild(0).AddScript<Elf>();
@@ -574,16 +574,15 @@ using UnityEngine.UI;
     /// </summary>
     public static Transform GetAchieveItem()
     {
-      Transform skillItemTra = ManaReso.Get("AchieveItem", Folder.UI, false, ManaReso.Get("M_Grid"), false, ObjType.AchieveItem);
-      return skillItemTra;
+      return ManaReso.Get("AchieveItem", Folder.UI, false, ManaReso.Get("M_Grid"), false, ObjType.AchieveItem);
     }
     /// <summary>
     /// 加载烟花
     /// </summary>
     public static ParticleSystem GetFirework(Vector3 pos)
     {
-      Transform flowerTra = Get("Firework", Folder.Effect, false, null, pos, ObjType.Firework, typeof(Effect));
-      ParticleSystem ps = flowerTra.GetComponent<ParticleSystem>();
+      Transform fireworkTra = Get("Firework", Folder.Effect, false, null, pos, ObjType.Firework, typeof(Effect));
+      ParticleSystem ps = fireworkTra.GetComponent<ParticleSystem>();
       ps.Play();
       return ps;
     }

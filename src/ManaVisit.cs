@@ -139,11 +139,11 @@ public class ManaVisit {
             }
         }
 
-        List<KV<int,int>> playList=ManaData.GetPlantList(null);
+        List<KV<int,int>> plantList=ManaData.GetPlantList(null);
 
-        for(int i=0;i<playList.Count;i++) {
+        for(int i=0;i<plantList.Count;i++) {
 
-            ManaGarden.PlantFlower(playList[i].Key,playList[i].Value);
+            ManaGarden.PlantFlower(plantList[i].Key,plantList[i].Value);
         }
 
         if(OriginBird) {
@@ -304,10 +304,10 @@ public class ManaVisit {
             }
         }
 
-        List<KV<int,int>> playList=ManaData.GetPlantList(Node);
-        for(int i=0;i<playList.Count;i++) {
+        List<KV<int,int>> plantList=ManaData.GetPlantList(Node);
+        for(int i=0;i<plantList.Count;i++) {
             
-            ManaGarden.PlantFlower(playList[i].Key,playList[i].Value);
+            ManaGarden.PlantFlower(plantList[i].Key,plantList[i].Value);
         }
 
         ManaReso.Save(ManaPlayer.Player);
@@ -415,8 +415,7 @@ public class ManaVisit {
         string idString=string.Empty;
         for(int i=0;i<cnt;i++) {
             if(fancy||UnityEngine.Random.Range(0f,1f)>=0.35f) {
-                int x=id+1;
-                idString+=string.Format("{0},{1} ",x,id);
+                idString+=string.Format("{0},{1} ",id+1,id);
                 id++;
             }
         }

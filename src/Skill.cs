@@ -232,8 +232,8 @@ public class Skill : SkillRoot
         {
             sb.AppendFormat("{0}{1}{2}", Language.GetStr("UI", "J_Info0"), "<(钻石)>", DiamondOnce.ToString("0"));
         }
-        string tmp = sb.ToString();
-        if (!string.IsNullOrEmpty(tmp))
+        string content = sb.ToString();
+        if (!string.IsNullOrEmpty(content))
         {
             ManaInfo.Show(sb.ToString());
         }

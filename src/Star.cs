@@ -53,8 +53,8 @@ public class Star : MonoBehaviour, IPointerClickHandler
             {
                 SpriteRenderer_ = GetComponentInChildren<SpriteRenderer>();
                 ExtensionAnim.CreateTweenScale(SpriteRenderer_, 0, 0.75f, 0.25f);
-                var t = ExtensionAnim.CreateTweenSr(SpriteRenderer_, 0, 1, 0.25f, true);
-                t.OnBackwardFinish = delegate
+                var tweenSr = ExtensionAnim.CreateTweenSr(SpriteRenderer_, 0, 1, 0.25f, true);
+                tweenSr.OnBackwardFinish = delegate
                 {
                     ManaReso.Save(gameObject, false);
                     ManaGarden.StarList.Remove(this);
@@ -84,12 +84,12 @@ public class Star : MonoBehaviour, IPointerClickHandler
     public void Initialize(float freezY)
     {
         ManaAudio.PlayClip(Clip.BubbleClip);
-        float t = Mathf.Lerp(1.5f, 3, UnityEngine.Random.Range(0f, 1f));
+        float speedX = Mathf.Lerp(1.5f, 3, UnityEngine.Random.Range(0f, 1f));
         if (UnityEngine.Random.Range(0f, 1f) < 0.5f)
         {
-            t = -t;
+            speedX = -speedX;
         }
-        Rigidbody.velocity = new Vector2(t, SpeedY);
+        Rigidbody.velocity = new Vector2(speedX, SpeedY);
         Rigidbody.isKinematic = false;
         BoxCollider.enabled = true;
         Timer = 0;
