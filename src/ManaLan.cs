@@ -9,7 +9,7 @@ public class LanStr
     public string ID;
     public string Page;
 
-    public LanStr(string id, string page)
+    public LanStr(string page, string id)
     {
         ID = id;
         Page = page;
@@ -17,7 +17,7 @@ public class LanStr
 
     public override string ToString()
     {
-        return Language.GetStr(ID, Page);
+        return Language.GetStr(Page, ID);
     }
 
     #endregion
