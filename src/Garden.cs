@@ -7,7 +7,7 @@ using UnityEngine.UI;
 public class Garden : Regist, IDragHandler, IPointerClickHandler, IEndDragHandler, IBeginDragHandler
 {
     #region Drag
-    public static bool Flag1 = true, Flag2 = true;
+    public static bool DragReady = true, PageReady = true;
     public static float SlideSensi = .1f, Ratio2 = .25f, Ratio3 = .5f, Ratio4 = .75f, RatioPlayer = .75f;
     public static int CurPage;
     public static Garden Instance;
@@ -91,11 +91,11 @@ public class Garden : Regist, IDragHandler, IPointerClickHandler, IEndDragHandle
 
         GardenPageMoveTween.OnForwardStart += () =>
         {
-            Flag2 = false;
+            PageReady = false;
         };
         GardenPageMoveTween.OnForwardFinish += () =>
         {
-            Flag2 = true;
+            PageReady = true;
         };
     }
     public override void RegistReference()
@@ -142,7 +142,7 @@ public class Garden : Regist, IDragHandler, IPointerClickHandler, IEndDragHandle
     #region Drag
     public void OnDrag(PointerEventData eventData)
     {
-        if (Flag1 && Flag2)
+        if (DragReady && PageReady)
         {
             if (Direction == Direction.Null)
             {
@@ -243,12 +243,12 @@ public class Garden : Regist, IDragHandler, IPointerClickHandler, IEndDragHandle
 
     public void OnEndDrag(PointerEventData eventData)
     {
-        if (Flag1 && Flag2)
+        if (DragReady && PageReady)
         {
             Return();
         }
 
-        Flag1 = true;
+        DragReady = true;
         Direction = Direction.Null;
     }
 
@@ -283,7 +283,7 @@ public class Garden : Regist, IDragHandler, IPointerClickHandler, IEndDragHandle
     #region 移动方法
     public static void Return()
     {
-        Flag1 = false;
+        DragReady = false;
 
         float TempL;
         //第三层归位方法
@@ -312,7 +312,7 @@ public class Garden : Regist, IDragHandler, IPointerClickHandler, IEndDragHandle
     public static void PrevPage()
     {
         CurPage -= 1;
-        Flag1 = false;
+        DragReady = false;
 
         float TempL = CurPage / (Page - 1f);
 
@@ -330,7 +330,7 @@ public class Garden : Regist, IDragHandler, IPointerClickHandler, IEndDragHandle
     public static void NextPage()
     {
         CurPage += 1;
-        Flag1 = false;
+        DragReady = false;
 
         float TempL = CurPage / (Page - 1f);
         Vector3 PlayerPosCache = Vector3.Lerp(PlayerPos[0], PlayerPos[1], TempL);
