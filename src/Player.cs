@@ -15,7 +15,7 @@ public class Player : Regist, IPointerClickHandler
     private List<string> ShoeList=new List<string>();
     private List<string> HeadList = new List<string>();
     private List<string> DressList=new List<string>();
-    private List<string> MouseList = new List<string>();
+    private List<string> MouthList = new List<string>();
     private List<string> HeadWearList = new List<string>();
 
     private string Eye;
@@ -23,14 +23,14 @@ public class Player : Regist, IPointerClickHandler
     private string Shoe;
     private string Head;
     private string Dress;
-    private string Mouse;
+    private string Mouth;
     private string RightShoe;
     private string HeadWear;
     public DragonBones.UnityArmatureComponent EyeUac;
     public DragonBones.UnityArmatureComponent TopUac;
     public DragonBones.UnityArmatureComponent HeadUac;
     public DragonBones.UnityArmatureComponent DressUac;
-    public DragonBones.UnityArmatureComponent MouseUac;
+    public DragonBones.UnityArmatureComponent MouthUac;
     public DragonBones.UnityArmatureComponent LeftShoeUac;
     public DragonBones.UnityArmatureComponent RightShoeUac;
     public DragonBones.UnityArmatureComponent HeadWearUac;
@@ -87,7 +87,7 @@ public class Player : Regist, IPointerClickHandler
         ShoeList.Add("鞋子1");
         HeadList.Add("脑壳1");
         DressList.Add("裙子1");
-        MouseList.Add("嘴巴1");
+        MouthList.Add("嘴巴1");
         HeadWearList.Add("头饰品1");
 
         EyeList.Add("眼睛2");
@@ -95,7 +95,7 @@ public class Player : Regist, IPointerClickHandler
         ShoeList.Add("鞋子2");
         HeadList.Add("脑壳2");
         DressList.Add("裙子2");
-        MouseList.Add("嘴巴2");
+        MouthList.Add("嘴巴2");
         HeadWearList.Add("头饰品2");
 
         EyeList.Add("眼睛3");
@@ -103,14 +103,14 @@ public class Player : Regist, IPointerClickHandler
         ShoeList.Add("鞋子3");
         HeadList.Add("脑壳3");
         DressList.Add("裙子3");
-        MouseList.Add("嘴巴3");
+        MouthList.Add("嘴巴3");
         HeadWearList.Add("头饰品3");
         Eye = EyeList[0];
         Top = TopList[0];
         Shoe = ShoeList[0];
         Head = HeadList[0];
         Dress = DressList[0];
-        Mouse = MouseList[0];
+        Mouth = MouthList[0];
         HeadWear = HeadWearList[0];
         return UAC;
     }
@@ -124,14 +124,14 @@ public class Player : Regist, IPointerClickHandler
         Shoe = "鞋子3";
         Head = "脑壳3";
         Dress = "裙子3";
-        Mouse = "嘴巴3";
+        Mouth = "嘴巴3";
         HeadWear = "头饰品3";
 
         UAC.armature.GetSlot("眼睛").childArmature = DragonBones.UnityFactory.factory.BuildArmature(Eye);
         UAC.armature.GetSlot("上衣").childArmature = DragonBones.UnityFactory.factory.BuildArmature(Top);
         UAC.armature.GetSlot("脑壳").childArmature = DragonBones.UnityFactory.factory.BuildArmature(Head);
         UAC.armature.GetSlot("裙子").childArmature = DragonBones.UnityFactory.factory.BuildArmature(Dress);
-        UAC.armature.GetSlot("嘴巴").childArmature = DragonBones.UnityFactory.factory.BuildArmature(Mouse);
+        UAC.armature.GetSlot("嘴巴").childArmature = DragonBones.UnityFactory.factory.BuildArmature(Mouth);
         UAC.armature.GetSlot("鞋子左").childArmature = DragonBones.UnityFactory.factory.BuildArmature(Shoe);
         UAC.armature.GetSlot("鞋子右").childArmature = DragonBones.UnityFactory.factory.BuildArmature(Shoe);
         UAC.armature.GetSlot("头饰品").childArmature = DragonBones.UnityFactory.factory.BuildArmature(HeadWear);
@@ -140,7 +140,7 @@ public class Player : Regist, IPointerClickHandler
         TopUac = transform.FindChild("Armature/上衣3").GetComponent<DragonBones.UnityArmatureComponent>();
         HeadUac = transform.FindChild("Armature/脑壳3").GetComponent<DragonBones.UnityArmatureComponent>();
         DressUac = transform.FindChild("Armature/裙子3").GetComponent<DragonBones.UnityArmatureComponent>();
-        MouseUac = transform.FindChild("Armature/嘴巴3").GetComponent<DragonBones.UnityArmatureComponent>();
+        MouthUac = transform.FindChild("Armature/嘴巴3").GetComponent<DragonBones.UnityArmatureComponent>();
         LeftShoeUac = transform.FindChild("Armature/鞋子3").GetComponent<DragonBones.UnityArmatureComponent>();
         HeadWearUac = transform.FindChild("Armature/头饰品3").GetComponent<DragonBones.UnityArmatureComponent>();
         RightShoeUac = transform.FindChild("Armature").GetChild(LeftShoeUac.transform.GetSiblingIndex() + 1).GetComponent<DragonBones.UnityArmatureComponent>();
@@ -157,14 +157,14 @@ public class Player : Regist, IPointerClickHandler
         Shoe = "鞋子1";
         Head = "脑壳1";
         Dress = "裙子1";
-        Mouse = "嘴巴1";
+        Mouth = "嘴巴1";
         HeadWear = "头饰品1";
 
         UAC.armature.GetSlot("眼睛").childArmature = DragonBones.UnityFactory.factory.BuildArmature(Eye);
         UAC.armature.GetSlot("上衣").childArmature = DragonBones.UnityFactory.factory.BuildArmature(Top);
         UAC.armature.GetSlot("脑壳").childArmature = DragonBones.UnityFactory.factory.BuildArmature(Head);
         UAC.armature.GetSlot("裙子").childArmature = DragonBones.UnityFactory.factory.BuildArmature(Dress);
-        UAC.armature.GetSlot("嘴巴").childArmature = DragonBones.UnityFactory.factory.BuildArmature(Mouse);
+        UAC.armature.GetSlot("嘴巴").childArmature = DragonBones.UnityFactory.factory.BuildArmature(Mouth);
         UAC.armature.GetSlot("鞋子左").childArmature = DragonBones.UnityFactory.factory.BuildArmature(Shoe);
         UAC.armature.GetSlot("鞋子右").childArmature = DragonBones.UnityFactory.factory.BuildArmature(Shoe);
         UAC.armature.GetSlot("头饰品").childArmature = DragonBones.UnityFactory.factory.BuildArmature(HeadWear);
@@ -173,7 +173,7 @@ public class Player : Regist, IPointerClickHandler
         TopUac = transform.FindChild("Armature/上衣1").GetComponent<DragonBones.UnityArmatureComponent>();
         HeadUac = transform.FindChild("Armature/脑壳1").GetComponent<DragonBones.UnityArmatureComponent>();
         DressUac = transform.FindChild("Armature/裙子1").GetComponent<DragonBones.UnityArmatureComponent>();
-        MouseUac = transform.FindChild("Armature/嘴巴1").GetComponent<DragonBones.UnityArmatureComponent>();
+        MouthUac = transform.FindChild("Armature/嘴巴1").GetComponent<DragonBones.UnityArmatureComponent>();
         LeftShoeUac = transform.FindChild("Armature/鞋子1").GetComponent<DragonBones.UnityArmatureComponent>();
         HeadWearUac = transform.FindChild("Armature/头饰品1").GetComponent<DragonBones.UnityArmatureComponent>();
         RightShoeUac = transform.FindChild("Armature").GetChild(LeftShoeUac.transform.GetSiblingIndex() + 1).GetComponent<DragonBones.UnityArmatureComponent>();
@@ -190,14 +190,14 @@ public class Player : Regist, IPointerClickHandler
         Shoe = "鞋子2";
         Head = "脑壳2";
         Dress = "裙子2";
-        Mouse = "嘴巴2";
+        Mouth = "嘴巴2";
         HeadWear = "头饰品2";
 
         UAC.armature.GetSlot("眼睛").childArmature = DragonBones.UnityFactory.factory.BuildArmature(Eye);
         UAC.armature.GetSlot("上衣").childArmature = DragonBones.UnityFactory.factory.BuildArmature(Top);
         UAC.armature.GetSlot("脑壳").childArmature = DragonBones.UnityFactory.factory.BuildArmature(Head);
         UAC.armature.GetSlot("裙子").childArmature = DragonBones.UnityFactory.factory.BuildArmature(Dress);
-        UAC.armature.GetSlot("嘴巴").childArmature = DragonBones.UnityFactory.factory.BuildArmature(Mouse);
+        UAC.armature.GetSlot("嘴巴").childArmature = DragonBones.UnityFactory.factory.BuildArmature(Mouth);
         UAC.armature.GetSlot("鞋子左").childArmature = DragonBones.UnityFactory.factory.BuildArmature(Shoe);
         UAC.armature.GetSlot("鞋子右").childArmature = DragonBones.UnityFactory.factory.BuildArmature(Shoe);
         UAC.armature.GetSlot("头饰品").childArmature = DragonBones.UnityFactory.factory.BuildArmature(HeadWear);
@@ -206,7 +206,7 @@ public class Player : Regist, IPointerClickHandler
         TopUac = transform.FindChild("Armature/上衣2").GetComponent<DragonBones.UnityArmatureComponent>();
         HeadUac = transform.FindChild("Armature/脑壳2").GetComponent<DragonBones.UnityArmatureComponent>();
         DressUac = transform.FindChild("Armature/裙子2").GetComponent<DragonBones.UnityArmatureComponent>();
-        MouseUac = transform.FindChild("Armature/嘴巴2").GetComponent<DragonBones.UnityArmatureComponent>();
+        MouthUac = transform.FindChild("Armature/嘴巴2").GetComponent<DragonBones.UnityArmatureComponent>();
         LeftShoeUac = transform.FindChild("Armature/鞋子2").GetComponent<DragonBones.UnityArmatureComponent>();
         HeadWearUac = transform.FindChild("Armature/头饰品2").GetComponent<DragonBones.UnityArmatureComponent>();
         RightShoeUac = transform.FindChild("Armature").GetChild(LeftShoeUac.transform.GetSiblingIndex() + 1).GetComponent<DragonBones.UnityArmatureComponent>();
@@ -236,7 +236,7 @@ public class Player : Regist, IPointerClickHandler
     {
         int index1 = EyeList.IndexOf(Eye);
         Eye = EyeList.Prev(index1);
-        ChangeClose(ref EyeUac, Eye);
+        ChangeClothes(ref EyeUac, Eye);
         ResetDepth();
     }
 
@@ -244,7 +244,7 @@ public class Player : Regist, IPointerClickHandler
     {
         int index1 = TopList.IndexOf(Top);
         Top = TopList.Prev(index1);
-        ChangeClose(ref TopUac, Top);
+        ChangeClothes(ref TopUac, Top);
         ResetDepth();
     }
 
@@ -252,8 +252,8 @@ public class Player : Regist, IPointerClickHandler
     {
         int index1 = ShoeList.IndexOf(Shoe);
         Shoe = ShoeList.Prev(index1);
-        ChangeClose(ref LeftShoeUac, Shoe);
-        ChangeClose(ref RightShoeUac, Shoe);
+        ChangeClothes(ref LeftShoeUac, Shoe);
+        ChangeClothes(ref RightShoeUac, Shoe);
         ResetDepth();
     }
 
@@ -261,7 +261,7 @@ public class Player : Regist, IPointerClickHandler
     {
         int index1 = HeadList.IndexOf(Head);
         Head = HeadList.Prev(index1);
-        ChangeClose(ref HeadUac, Head);
+        ChangeClothes(ref HeadUac, Head);
         ResetDepth();
     }
 
@@ -269,22 +269,22 @@ public class Player : Regist, IPointerClickHandler
     {
         int index1 = DressList.IndexOf(Dress);
         Dress = DressList.Prev(index1);
-        ChangeClose(ref DressUac, Dress);
+        ChangeClothes(ref DressUac, Dress);
         ResetDepth();
     }
 
-    public void PrevMouse()
+    public void PrevMouth()
     {
-        int index1 = MouseList.IndexOf(Mouse);
-        Mouse = MouseList.Prev(index1);
-        ChangeClose(ref MouseUac, Mouse);
+        int index1 = MouthList.IndexOf(Mouth);
+        Mouth = MouthList.Prev(index1);
+        ChangeClothes(ref MouthUac, Mouth);
         ResetDepth();
     }
     public void PrevHeadWear()
     {
         int index1 = HeadWearList.IndexOf(HeadWear);
         HeadWear = HeadWearList.Prev(index1);
-        ChangeClose(ref HeadWearUac, HeadWear);
+        ChangeClothes(ref HeadWearUac, HeadWear);
         ResetDepth();
     }
 
@@ -292,7 +292,7 @@ public class Player : Regist, IPointerClickHandler
     {
         int index1 = EyeList.IndexOf(Eye);
         Eye = EyeList.Next(index1);
-        ChangeClose(ref EyeUac, Eye);
+        ChangeClothes(ref EyeUac, Eye);
         ResetDepth();
     }
 
@@ -300,7 +300,7 @@ public class Player : Regist, IPointerClickHandler
     {
         int index1 = TopList.IndexOf(Top);
         Top = TopList.Next(index1);
-        ChangeClose(ref TopUac, Top);
+        ChangeClothes(ref TopUac, Top);
         ResetDepth();
     }
 
@@ -308,8 +308,8 @@ public class Player : Regist, IPointerClickHandler
     {
         int index1 = ShoeList.IndexOf(Shoe);
         Shoe = ShoeList.Next(index1);
-        ChangeClose(ref LeftShoeUac, Shoe);
-        ChangeClose(ref RightShoeUac, Shoe);
+        ChangeClothes(ref LeftShoeUac, Shoe);
+        ChangeClothes(ref RightShoeUac, Shoe);
         ResetDepth();
     }
 
@@ -317,7 +317,7 @@ public class Player : Regist, IPointerClickHandler
     {
         int index1 = HeadList.IndexOf(Head);
         Head = HeadList.Next(index1);
-        ChangeClose(ref HeadUac, Head);
+        ChangeClothes(ref HeadUac, Head);
         ResetDepth();
     }
 
@@ -325,22 +325,22 @@ public class Player : Regist, IPointerClickHandler
     {
         int index1 = DressList.IndexOf(Dress);
         Dress = DressList.Next(index1);
-        ChangeClose(ref DressUac, Dress);
+        ChangeClothes(ref DressUac, Dress);
         ResetDepth();
     }
 
-    public void NextMouse()
+    public void NextMouth()
     {
-        int index1 = MouseList.IndexOf(Mouse);
-        Mouse = MouseList.Next(index1);
-        ChangeClose(ref MouseUac, Mouse);
+        int index1 = MouthList.IndexOf(Mouth);
+        Mouth = MouthList.Next(index1);
+        ChangeClothes(ref MouthUac, Mouth);
         ResetDepth();
     }
     public void NextHeadWear()
     {
         int index1 = HeadWearList.IndexOf(HeadWear);
         HeadWear = HeadWearList.Next(index1);
-        ChangeClose(ref HeadWearUac, HeadWear);
+        ChangeClothes(ref HeadWearUac, HeadWear);
         ResetDepth();
     }
 
@@ -352,7 +352,7 @@ public class Player : Regist, IPointerClickHandler
         EyeUac.transform.SetLZ(-0.001f);
         TopUac.transform.SetLZ(-0.003f);
         DressUac.transform.SetLZ(-0.002f);
-        MouseUac.transform.SetLZ(-0.001f);
+        MouthUac.transform.SetLZ(-0.001f);
         LeftShoeUac.transform.SetLZ(-0.001f);
         RightShoeUac.transform.SetLZ(-0.001f);
         HeadWearUac.transform.SetLZ(-0.001f);
@@ -366,7 +366,7 @@ public class Player : Regist, IPointerClickHandler
 
     }
 
-    public void ChangeClose(ref DragonBones.UnityArmatureComponent uac, string armatureName)
+    public void ChangeClothes(ref DragonBones.UnityArmatureComponent uac, string armatureName)
     {
         int index = uac.transform.GetSiblingIndex();
         uac.armature.parent.childArmature = DragonBones.UnityFactory.factory.BuildArmature(armatureName);
