@@ -190,7 +190,7 @@ public class LightwallUI : Image
         Vector3 dirX = new Vector3(1.0f, 0.0f, 0.0f);
         if (System.Math.Abs(particle.rotation) > 0.0005f)
         {
-            particle.rotation *= 0.0174532924f;
+            particle.rotation *= Mathf.Deg2Rad;
             dirY = new Vector3(-Mathf.Sin(particle.rotation), Mathf.Cos(particle.rotation), 0);
             dirX = new Vector3(Mathf.Cos(particle.rotation), Mathf.Sin(particle.rotation), 0);
         }
@@ -259,7 +259,7 @@ public class PointsUI : Image
         Vector3 dirX = new Vector3(1.0f, 0.0f, 0.0f);
         if (System.Math.Abs(particle.rotation) > 0.0005f)
         {
-            particle.rotation *= 0.0174532924f;
+            particle.rotation *= Mathf.Deg2Rad;
             dirY = new Vector3(-Mathf.Sin(particle.rotation), Mathf.Cos(particle.rotation), 0);
             dirX = new Vector3(Mathf.Cos(particle.rotation), Mathf.Sin(particle.rotation), 0);
         }

@@ -121,6 +121,7 @@ namespace UnityEngine
     {
         public const float Infinity = float.PositiveInfinity;
         public const float PI = (float)Math.PI;
+        public const float Deg2Rad = PI / 180f;
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
         public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
